@@ -1,0 +1,697 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using System.Runtime.CompilerServices;
+using 刷服器;namespace 刷服器.MyControl
+{
+    /// <summary>
+    /// Draws a title row and a scrollable bitmap of rows under it. The title row is drawn straight
+    /// onto the host Graphics. The rows live in a fixed 640x470 bitmap that is copied to listPoint.
+    /// Row positions (Point) are relative to that bitmap, and indices used for hover and selection
+    /// are positions in subtrings.
+    /// </summary>
+    internal class List : Control_GDI
+    {
+        private string[] head;
+
+        private int[] headWidth;
+
+        private int offSetY;
+
+        private List<Item_Parent> subtrings;
+
+        private Point listPoint;
+
+        private Bitmap bmp;
+
+        private int mouseEnterIndex;
+
+        private int mouseDownIndex;
+
+        private bool itemEvent;
+
+        private ScrollBar scrollBar;
+
+        private Control_GDI.HorizontalAlign h_Align;
+
+        private Control_GDI.VerticalAlign v_Align;
+
+        public string[] Head
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.head;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.head = value;
+            }
+        }
+
+        public int EnterIndex
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.mouseEnterIndex;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.mouseEnterIndex = value;
+            }
+        }
+
+        public Point MousePoint
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public bool CanSelect
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get;
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set;
+        }
+
+        public int DownIndex
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.mouseDownIndex;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.mouseDownIndex = value;
+            }
+        }
+
+        public ScrollBar ScrollBar
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.scrollBar;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.scrollBar = value;
+            }
+        }
+
+        public bool ItemEvent
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.itemEvent;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.itemEvent = value;
+            }
+        }
+
+        public int TitleOffSet
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.offSetY;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.offSetY = value;
+            }
+        }
+
+        public Control_GDI.HorizontalAlign Horizontal
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.h_Align = value;
+            }
+        }
+
+        public Control_GDI.VerticalAlign Vertical
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.v_Align = value;
+            }
+        }
+
+        /// <summary>
+        /// Moves the scroll bar horizontally and pins it to the top of the row bitmap.
+        /// </summary>
+        public int SetScroll_X
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.scrollBar.Point = new Point(value, 0);
+            }
+        }
+
+        public Bitmap BitMap
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.bmp;
+            }
+            // The scroll bar draws onto the same bitmap, so it must follow every replacement of
+            // it.
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.bmp = value;
+                this.scrollBar.Bitmap = this.bmp;
+            }
+        }
+
+        public event Control_GDI.MouseEvent mouseDown;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public List(Point point, Graphics graphics, string[] head, int[] headWidth)
+        {
+            this.offSetY = 0;
+            this.subtrings = new List<Item_Parent>();
+            this.listPoint = new Point(0, 0);
+            this.bmp = new Bitmap(640, 470);
+            this.mouseEnterIndex = -1;
+            this.mouseDownIndex = -1;
+            this.itemEvent = true;
+            this.h_Align = Control_GDI.HorizontalAlign.center;
+            this.v_Align = Control_GDI.VerticalAlign.center;
+            base.FontColor = Color.FromArgb(126, 118, 188);
+            base.FontSize = 13;
+            base.Point = point;
+            this.listPoint.X = point.X;
+            this.head = head;
+            this.headWidth = headWidth;
+            base.Graphics = graphics;
+            // The list's width is the sum of the column widths.
+            base.Size = new Size(this.HeadWidth(), base.Size.Height);
+            this.CanSelect = true;
+            this.scrollBar = new ScrollBar(graphics, this.bmp, this.listPoint, this);
+            // The scroll bar's X is the bitmap width minus two scroll bar widths.
+            this.scrollBar.Point = new Point(this.bmp.Width - this.scrollBar.Size.Width * 2, 0);
+        }
+
+        /// <summary>
+        /// Draws the titles, each aligned inside its column width. The title row's height is the
+        /// tallest measured title. The rows start below it plus TitleOffSet, and the scroll bar is
+        /// given that new origin.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DrawTitle(Graphics graphics)
+        {
+            int num = 0;
+            int num2 = 0;
+            Font font = new Font(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(94), (float)this.FontSize, FontStyle.Bold);
+            // Lines are wrapped before measuring so that the height fits the wrapped titles.
+            Control_GDI.AutoLine(graphics, this.headWidth, this.head, font);
+            int num3 = this.MaxHeight(graphics, this.head, font);
+            using (Bitmap bitmap = new Bitmap(base.Size.Width, num3))
+            {
+                using (Graphics graphics2 = Graphics.FromImage(bitmap))
+                {
+                    graphics2.Clear(this.BackColor);
+                    for (int i = 0; i < this.head.Length; i++)
+                    {
+                        int x = Control_GDI.Horizontal_Align(this.h_Align, font, this.head[i], graphics, this.headWidth[i]);
+                        int y = Control_GDI.Vertical_Align(this.v_Align, font, this.head[i], graphics, num3);
+                        Control_GDI.DrawString(graphics2, this.head[i], new Font(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(94), (float)this.FontSize, FontStyle.Bold), new SolidBrush(this.FontColor), new Point(num2 + x, num + y));
+                        num2 += this.headWidth[i];
+                    }
+                    graphics.DrawImage(bitmap, base.Point.X, base.Point.Y);
+                }
+            }
+            base.Size = new Size(base.Size.Width, num3);
+            this.listPoint.Y = base.Point.Y + num3 + this.offSetY;
+            this.ScrollBar.ParentPoint = this.listPoint;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int HeadWidth()
+        {
+            int num = 0;
+            for (int i = 0; i < this.headWidth.Length; i++)
+            {
+                num += this.headWidth[i];
+            }
+            return num;
+        }
+
+        /// <summary>
+        /// Returns the tallest measured height among the titles, or 0 when there are no titles.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private int MaxHeight(Graphics graphics, string[] head, Font font)
+        {
+            int num = 0;
+            for (int i = 0; i < head.Length; i++)
+            {
+                int num2 = (int)Control_GDI.MeasureString(graphics, head[i], font).Height;
+                if (num2 > num)
+                {
+                    num = num2;
+                }
+            }
+            return num;
+        }
+
+        /// <summary>
+        /// Scrolls all rows by offset pixels; a positive value moves them down. The scroll is
+        /// clamped so the first row's top never goes below 0 and the last row's bottom never rises
+        /// above the bitmap bottom. For example, with first Y = -30 and offset 50, the offset is
+        /// cut to 30. With the last bottom at 500, a height of 470 and offset -50, it is cut to
+        /// -30. Returns null when there is nothing to move. Otherwise returns an undisposed
+        /// Graphics on bmp, which the caller must dispose.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Graphics ListScroll(int offset)
+        {
+            if (this.subtrings.Count == 0 || offset == 0)
+            {
+                return null;
+            }
+            if (offset > 0)
+            {
+                if (this.subtrings[0].Point.Y >= 0)
+                {
+                    return null;
+                }
+                if (this.subtrings[0].Point.Y + offset > 0)
+                {
+                    offset = 0 - this.subtrings[0].Point.Y;
+                }
+            }
+            else
+            {
+                Item_Parent item_Parent = this.subtrings[this.subtrings.Count - 1];
+                if (item_Parent.Point.Y + item_Parent.Size.Height <= this.bmp.Height)
+                {
+                    return null;
+                }
+                if (item_Parent.Point.Y + item_Parent.Size.Height + offset <= this.bmp.Height)
+                {
+                    offset = this.bmp.Height - (item_Parent.Point.Y + item_Parent.Size.Height);
+                }
+            }
+            Graphics graphics = Graphics.FromImage(this.bmp);
+            graphics.Clear(Color.White);
+            // num counts every row, including off-screen ones, so it stays equal to the row's
+            // index in subtrings.
+            int num = 0;
+            foreach (Item_Parent current in this.subtrings)
+            {
+                current.Point = new Point(current.Point.X, current.Point.Y + offset);
+                Point point = new Point(current.Point.X + this.listPoint.X, current.Point.Y + this.listPoint.Y);
+                if (current.Point.Y > this.bmp.Height || current.Point.Y + current.Size.Height <= 0)
+                {
+                    num++;
+                }
+                else
+                {
+                    if (this.itemEvent)
+                    {
+                        // The selected row keeps its pressed look even while hovered.
+                        if (this.mouseDownIndex != -1 && this.mouseDownIndex == num)
+                        {
+                            current.MouseDown(graphics);
+                            num++;
+                            continue;
+                        }
+                        // Hover is tested in host coordinates, so the row's bitmap position is
+                        // shifted by listPoint.
+                        if (Control_GDI.OverLarp(this.MousePoint.X, this.MousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height))
+                        {
+                            this.mouseEnterIndex = num;
+                            current.MouseEnter(graphics);
+                            num++;
+                            continue;
+                        }
+                    }
+                    num++;
+                    current.ReFresh(graphics);
+                }
+            }
+            this.ScrollBar.ListY = this.subtrings[0].Point.Y;
+            return graphics;
+        }
+
+        /// <summary>
+        /// The wheel only acts while the pointer is over the row bitmap. Only the sign of Delta is
+        /// used; each notch moves a fixed offset.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MouseWheel(MouseEventArgs e, int offset)
+        {
+            if (!Control_GDI.OverLarp(e.X, e.Y, this.listPoint.X, this.listPoint.Y, this.bmp.Width, this.bmp.Height))
+            {
+                return;
+            }
+            this.ScrollBar.MouseWheel((e.Delta > 0) ? offset : (-offset));
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Draw(Graphics graphics)
+        {
+            this.DrawTitle(graphics);
+            if (this.subtrings.Count != 0)
+            {
+                graphics.DrawImage(this.bmp, this.listPoint);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MouseMove(Point mousePoint)
+        {
+            this.MousePoint = mousePoint;
+            this.ScrollBar.MouseMove(mousePoint);
+            if (!this.itemEvent || this.subtrings.Count <= 0)
+            {
+                return;
+            }
+            // The horizontal hit range is the first row's width, not the bitmap's width, so the
+            // scroll bar area does not count as the rows.
+            int width = this.subtrings[0].Size.Width;
+            if (Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, this.listPoint.X, this.listPoint.Y, width, this.bmp.Height))
+            {
+                if (this.MouseEnterSub(mousePoint))
+                {
+                    return;
+                }
+                this.MouseLeaveSub(mousePoint);
+            }
+            else
+            {
+                this.MouseLeaveSub(mousePoint);
+            }
+        }
+
+        public List<Item_Parent> ListItem
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.subtrings;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.subtrings = value;
+            }
+        }
+
+        public Point ListPoint
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return this.listPoint;
+            }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set
+            {
+                this.listPoint = value;
+            }
+        }
+
+        /// <summary>
+        /// The scroll bar always sees the click first. Row clicks count only while a row is
+        /// hovered.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MouseDown(MouseEventArgs e)
+        {
+            this.ScrollBar.MouseDown(e.Location);
+            if (this.mouseEnterIndex != -1)
+            {
+                // With selection off, the hovered index is reported and the selection is left
+                // unchanged.
+                if (!this.CanSelect)
+                {
+                    if (this.mouseDown != null)
+                    {
+                        this.mouseDown(this.EnterIndex, e);
+                    }
+                    return;
+                }
+                // Clicking the already selected row reports it again without redrawing.
+                if (this.mouseDownIndex == this.mouseEnterIndex)
+                {
+                    if (this.mouseDown != null)
+                    {
+                        this.mouseDown(this.DownIndex, e);
+                    }
+                    return;
+                }
+                using (Graphics graphics = Graphics.FromImage(this.bmp))
+                {
+                    // The previous selection goes back to its normal look before the new one takes
+                    // over.
+                    if (this.mouseDownIndex != -1 && this.mouseEnterIndex != this.mouseDownIndex)
+                    {
+                        this.subtrings[this.mouseDownIndex].MouseLeave(graphics);
+                    }
+                    this.mouseDownIndex = this.mouseEnterIndex;
+                    // The handler runs before the new row is drawn pressed and before the bitmap
+                    // reaches the screen.
+                    if (this.mouseDown != null)
+                    {
+                        this.mouseDown(this.DownIndex, e);
+                    }
+                    if (this.mouseDownIndex != -1)
+                    {
+                        this.subtrings[this.mouseEnterIndex].MouseDown(graphics);
+                    }
+                }
+                base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void MouseUp()
+        {
+            this.ScrollBar.MouseUp();
+        }
+
+        /// <summary>
+        /// Clears hover from the row the pointer has left. A selected row keeps its pressed look;
+        /// only the hover index is reset.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void MouseLeaveSub(Point mousePoint)
+        {
+            if (this.mouseEnterIndex == -1)
+            {
+                return;
+            }
+            int num = 0;
+            foreach (Item_Parent current in this.subtrings)
+            {
+                if (current.Point.Y > this.bmp.Height || current.Point.Y + current.Size.Height <= 0)
+                {
+                    num++;
+                }
+                else
+                {
+                    Point point = new Point(current.Point.X + this.listPoint.X, current.Point.Y + this.listPoint.Y);
+                    if (!Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height))
+                    {
+                        if (num != this.mouseEnterIndex)
+                        {
+                            num++;
+                        }
+                        else
+                        {
+                            using (Graphics graphics = Graphics.FromImage(this.bmp))
+                            {
+                                if (this.mouseEnterIndex != this.mouseDownIndex)
+                                {
+                                    this.subtrings[this.mouseEnterIndex].MouseLeave(graphics);
+                                }
+                            }
+                            base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);
+                            this.mouseEnterIndex = -1;
+                            break;
+                        }
+                    }
+                    else
+                    {
+                        num++;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Redraws every visible row using the current hover and selection state, then copies the
+        /// bitmap to the screen.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void RefreshSubItem()
+        {
+            int num = 0;
+            using (Graphics graphics = Graphics.FromImage(this.bmp))
+            {
+                graphics.Clear(this.BackColor);
+                foreach (Item_Parent current in this.subtrings)
+                {
+                    if (current.Point.Y > this.bmp.Height || current.Point.Y + current.Size.Height <= 0)
+                    {
+                        num++;
+                    }
+                    else
+                    {
+                        if (this.mouseDownIndex == num)
+                        {
+                            this.subtrings[this.mouseDownIndex].MouseDown(graphics);
+                        }
+                        else if (this.mouseEnterIndex == num)
+                        {
+                            this.subtrings[this.mouseEnterIndex].MouseEnter(graphics);
+                        }
+                        else
+                        {
+                            current.ReFresh(graphics);
+                        }
+                        num++;
+                    }
+                }
+            }
+            base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);
+        }
+
+        /// <summary>
+        /// Returns true when the pointer is over a visible row. A return of true with no redraw
+        /// means the pointer is still on the row already hovered.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool MouseEnterSub(Point mousePoint)
+        {
+            int num = 0;
+            foreach (Item_Parent current in this.subtrings)
+            {
+                if (current.Point.Y > this.bmp.Height || current.Point.Y + current.Size.Height <= 0)
+                {
+                    num++;
+                }
+                else
+                {
+                    Point point = new Point(current.Point.X + this.listPoint.X, current.Point.Y + this.listPoint.Y);
+                    if (Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height))
+                    {
+                        if (num == this.mouseEnterIndex)
+                        {
+                            return true;
+                        }
+                        using (Graphics graphics = Graphics.FromImage(this.bmp))
+                        {
+                            if (this.mouseEnterIndex != -1 && this.mouseEnterIndex != this.mouseDownIndex)
+                            {
+                                this.subtrings[this.mouseEnterIndex].MouseLeave(graphics);
+                            }
+                            // The selected row is not redrawn as hovered, so it stays pressed.
+                            if (num != this.mouseDownIndex)
+                            {
+                                current.MouseEnter(graphics);
+                            }
+                        }
+                        base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);
+                        this.mouseEnterIndex = num;
+                        return true;
+                    }
+                    num++;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Passing the held list itself works because DrawItem empties subtrings before reading
+        /// _Item, so nothing is drawn and the indices reset.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void ClearList()
+        {
+            this.subtrings.Clear();
+            this.DrawItem(this.subtrings);
+        }
+
+        /// <summary>
+        /// Rebuilds the rows from _Item. Each row is placed at the previous row's bottom and lays
+        /// out its own height. Hover and selection reset to -1. The scroll bar shows only when the
+        /// total height exceeds the bitmap height.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void DrawItem(List<Item_Parent> _Item)
+        {
+            this.DrawTitle(base.Graphics);
+            using (Bitmap bitmap = new Bitmap(this.bmp.Width, this.bmp.Height))
+            {
+                using (Graphics graphics = Graphics.FromImage(bitmap))
+                {
+                    graphics.Clear(this.BackColor);
+                    this.subtrings.Clear();
+                    int num = 0;
+                    this.DownIndex = (this.EnterIndex = -1);
+                    for (int i = 0; i < _Item.Count; i++)
+                    {
+                        int num2 = 0;
+                        if (this.subtrings.Count != 0)
+                        {
+                            Item_Parent item_Parent = this.subtrings[this.subtrings.Count - 1];
+                            num2 = item_Parent.Point.Y + item_Parent.Size.Height;
+                        }
+                        _Item[i].Point = new Point(0, num2);
+                        // Height 0 here; the row's DrawItem sets the real height.
+                        _Item[i].Size = new Size(base.Size.Width, 0);
+                        _Item[i].DrawItem(graphics, this.headWidth);
+                        num += _Item[i].Size.Height;
+                        this.subtrings.Add(_Item[i]);
+                    }
+                    this.ScrollBar.ListHeight = num;
+                    if (_Item.Count > 0)
+                    {
+                        this.scrollBar.ListY = 0;
+                    }
+                    if (num > this.bmp.Height)
+                    {
+                        this.ScrollBar.Visible = true;
+                    }
+                    else
+                    {
+                        this.ScrollBar.Visible = false;
+                    }
+                    this.ScrollBar.Point = new Point(this.scrollBar.Point.X, 0);
+                    // Resets the scroll position to the top before the scroll bar paints onto the
+                    // new bitmap.
+                    this.ScrollBar.Scroll(graphics);
+                }
+                // A clone is kept because the source bitmap is disposed at the end of the using
+                // block. The BitMap setter also hands the clone to the scroll bar.
+                this.BitMap = (Bitmap)bitmap.Clone();
+            }
+            base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);
+        }
+    }
+}

@@ -1,0 +1,80 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+
+namespace 刷服器.NetWork
+{
+	internal class UDP_Latency
+	{
+		public string IP { get; set; }
+
+		public int Port { get; set; }
+
+		public int ReceivePort { get; set; }
+
+		public int Latency { get; set; }
+
+		/// <summary>
+		/// Sends one query packet and sets Latency to the round-trip milliseconds, or to 999 if
+		/// nothing arrives within 1000 ms.
+		/// </summary>
+		public async Task SendPack()
+		{
+			UdpClient udpClient = new UdpClient();
+			byte[] array = new byte[]
+	{
+		byte.MaxValue,
+		byte.MaxValue,
+		byte.MaxValue,
+		byte.MaxValue,
+		84,
+		83,
+		111,
+		117,
+		114,
+		99,
+		101,
+		32,
+		69,
+		110,
+		103,
+		105,
+		110,
+		101,
+		32,
+		81,
+		117,
+		101,
+		114,
+		121,
+		0
+	};
+			Stopwatch stopwatch = new Stopwatch();
+			udpClient.Send(array, array.Length, this.IP, this.Port);
+			// The timer starts after Send returns, so the time spent in the send call is not
+			// counted.
+			stopwatch.Start();
+			IPEndPoint remoteEP = new IPEndPoint(IPAddress.Any, this.ReceivePort);
+			Task<UdpReceiveResult> task = udpClient.ReceiveAsync();
+			Task task2 = Task.Delay(1000);
+			if (await Task.WhenAny(new Task[]
+			{
+				task,
+				task2
+			}) == task)
+			{
+				byte[] buffer = task.Result.Buffer;
+				stopwatch.Stop();
+				TimeSpan elapsed = stopwatch.Elapsed;
+				this.Latency = (int)elapsed.TotalMilliseconds;
+			}
+			else
+			{
+				// 999 marks a timeout rather than a measured time.
+				this.Latency = 999;
+			}
+		}
+	}
+}
