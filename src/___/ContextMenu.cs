@@ -171,7 +171,7 @@ namespace 刷服器
                 // Height is passed as 0 and filled in by the item's DrawItem; the window height is
                 // then the sum of all item heights.
                 _Items[i].Size = new Size(this.Size.Width, 0);
-                _Items[i].DrawItem(graphics, this.Width);
+                _Items[i].DrawItem(graphics, new int[] { this.Width });
                 currentheight += _Items[i].Size.Height;
                 df.Add(_Items[i]);
             }

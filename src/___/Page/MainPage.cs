@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using 刷服器.MyControl;
 using 刷服器.Img_Resource;
+using Icon = 刷服器.Img_Resource.Icon;
 using 刷服器.NetWork;
 
 namespace 刷服器.Page
