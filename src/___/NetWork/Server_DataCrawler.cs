@@ -34,24 +34,24 @@ namespace 刷服器.NetWork
                 for (int i=0;i< jarr.Count - 1;i++)
                 {
 					serverList.Add(new List<string>());
-					serverList[i].Add(jarr[i]["address"].ToString());
 					serverList[i].Add(jarr[i]["hostname"].ToString());
-					serverList[i].Add(jarr[i]["owner"].ToString());
-					serverList[i].Add(jarr[i]["map"].ToString());
+					serverList[i].Add(jarr[i]["mode"].ToString());
+					serverList[i].Add(jarr[i]["players"].ToString());
+					serverList[i].Add(jarr[i]["address"].ToString());
 
-					// Each server row starts with address, hostname, owner and map, then one entry
-					// per plugin name, so rows differ in length.
+					// Each server row starts with name, mode, players "n/m" and address "ip:port",
+					// then one entry per plugin name, so rows differ in length.
 					for (int a=0;a<jarr[i]["plugins"].Count();a++)
                     {
 						serverList[i].Add(jarr[i]["plugins"][a]["name"].ToString());
                     }
 				}
 
-				// The final inner list holds only the success flag and result count, after all
-				// server rows; callers must treat it apart from them.
+				// The final inner list holds only the players total and the capacity total, after
+				// all server rows; callers must treat it apart from them.
 				serverList.Add(new List<string>());
-				serverList[serverList.Count - 1].Add(jarr.Last["success"].ToString());
-				serverList[serverList.Count - 1].Add(jarr.Last["result_count"].ToString());
+				serverList[serverList.Count - 1].Add(jarr.Last["total_players"].ToString());
+				serverList[serverList.Count - 1].Add(jarr.Last["total_capacity"].ToString());
 			}
 
 			return serverList;
