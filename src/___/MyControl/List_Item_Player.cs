@@ -44,9 +44,9 @@ namespace 刷服器.MyControl
         private async Task LoadImage(string _url)
         {
             var info = await _DataCrawler.GetImgUrl(_url);
-            if (info[1].StartsWith("http:"))
-                info[1] = "https:" + info[1].Substring(8);
-            roundImage = new RoundImage(info[1], Graphics, roundSize);
+            if (info[0].StartsWith("http:"))
+                info[0] = "https:" + info[0].Substring(5);
+            roundImage = new RoundImage(info[0], Graphics, roundSize);
             await roundImage.GetUrlImage();
             //刷新
             //如果不做这一层判断会导致刚刚加载就有一个resize而出现来回扭动的问题
