@@ -43,6 +43,7 @@ namespace 刷服器
             this.MainPanel.MouseLeave += new System.EventHandler(this.MainPanel_MouseLeave);
             this.MainPanel.MouseMove += new System.Windows.Forms.MouseEventHandler(this.MainPanel_MouseMove);
             this.MainPanel.MouseUp += new System.Windows.Forms.MouseEventHandler(this.MainPanel_MouseUp);
+            this.MainPanel.Paint += new System.Windows.Forms.PaintEventHandler(this.ContextMenu_Paint);
             // 
             // ContextMenu
             // 
@@ -60,7 +61,6 @@ namespace 刷服器
             this.TopMost = true;
             this.SizeChanged += new System.EventHandler(this.ContextMenu_SizeChanged);
             this.VisibleChanged += new System.EventHandler(this.ContextMenu_VisibleChanged);
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.ContextMenu_Paint);
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.ContextMenu_MouseDown);
             this.ResumeLayout(false);
 
