@@ -44,7 +44,7 @@ namespace 刷服器.Tests
                 Ui.Until(() => main.WindowState == FormWindowState.Minimized);
                 main.WindowState = FormWindowState.Normal;
                 Ui.Click(main, 1015, 30);
-                Assert.True(main.IsDisposed);
+                Ui.Until(() => main.IsDisposed);
             });
         }
 
