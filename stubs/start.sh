@@ -9,9 +9,10 @@ mkdir -p run
 grep -q 'server-list.example' /etc/hosts || echo '127.0.0.1 server-list.example www.minebbs.com' >> /etc/hosts
 
 # A stand-in CA and a certificate for both names; the CA is trusted system-wide and, through
-# ca-certificates-mono, by Mono.
+# ca-certificates-mono, by Mono. Each CA has a name of its own: Mono's store keeps one
+# certificate per name, and would lose a new CA that bears an older one's name.
 if [ ! -f run/server.crt ]; then
-    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj '/CN=Stand-in CA' \
+    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=Stand-in CA $(date +%s%N)" \
         -keyout run/ca.key -out run/ca.crt 2>/dev/null
     openssl req -newkey rsa:2048 -nodes -subj '/CN=server-list.example' \
         -keyout run/server.key -out run/server.csr 2>/dev/null
