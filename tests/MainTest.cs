@@ -58,7 +58,6 @@ namespace 刷服器.Tests
                 Ui.Click(main, 40, 182);
                 Ui.Click(main, 40, 302);
                 Ui.Click(main, 40, 122);
-                Ui.Pump(200);
                 Assert.Equal(new[] { "(text 1)", "(text 3)", "(text 4)" }, Ui.Boxes);
                 Assert.Equal(0, Ui.Get<NavMenu>(Ui.Get<MainPage>(main, "_mainPage"), "_navMenu").SelectIndex);
             });

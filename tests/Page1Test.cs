@@ -162,8 +162,8 @@ namespace 刷服器.Tests
                 {
                     page.Search(query);
                     Assert.Contains((string)Ui.Servers[1]["name"], Rows(main).ListItem.Select(r => Cell(r, 0)));
-                    Assert.All(Rows(main).ListItem, r => Assert.True(Ui.Get<System.Collections.Generic.List<System.Collections.Generic.List<string>>>(page, "_serverList")
-                        .Any(s => s[0] == Cell(r, 0) && s.Any(c => c.ToLower().Contains(query)))));
+                    var servers = Ui.Get<System.Collections.Generic.List<System.Collections.Generic.List<string>>>(page, "_serverList");
+                    Assert.All(Rows(main).ListItem, r => Assert.Contains(servers, s => s[0] == Cell(r, 0) && s.Any(c => c.ToLower().Contains(query))));
                 }
                 page.Search("no such server");
                 Assert.Empty(Rows(main).ListItem);
@@ -255,7 +255,6 @@ namespace 刷服器.Tests
                 Ui.Until(() => Ui.Boxes.Count == 2);
                 JToken player = Ui.Servers[1]["players"][2];
                 Assert.Equal(new[] { "请选择一个玩家", "已将玩家“" + player["name"] + "”详细资料导出至剪切板" }, Ui.Boxes);
-                Ui.Pump(100);
                 Assert.Equal((string)player["steamid"], Clipboard.GetText());
             });
         }
