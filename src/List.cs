@@ -224,7 +224,7 @@ using 刷服器;namespace 刷服器.MyControl
         {
             int num = 0;
             int num2 = 0;
-            Font font = new Font(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(94), (float)this.FontSize, FontStyle.Bold);
+            using Font font = new Font(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(94), (float)this.FontSize, FontStyle.Bold);
             // Lines are wrapped before measuring so that the height fits the wrapped titles.
             Control_GDI.AutoLine(graphics, this.headWidth, this.head, font);
             int num3 = this.MaxHeight(graphics, this.head, font);
@@ -237,7 +237,9 @@ using 刷服器;namespace 刷服器.MyControl
                     {
                         int x = Control_GDI.Horizontal_Align(this.h_Align, font, this.head[i], graphics, this.headWidth[i]);
                         int y = Control_GDI.Vertical_Align(this.v_Align, font, this.head[i], graphics, num3);
-                        Control_GDI.DrawString(graphics2, this.head[i], new Font(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(94), (float)this.FontSize, FontStyle.Bold), new SolidBrush(this.FontColor), new Point(num2 + x, num + y));
+                        using (Font titleFont = new Font(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(94), (float)this.FontSize, FontStyle.Bold))
+                        using (SolidBrush brush = new SolidBrush(this.FontColor))
+                            Control_GDI.DrawString(graphics2, this.head[i], titleFont, brush, new Point(num2 + x, num + y));
                         num2 += this.headWidth[i];
                     }
                     graphics.DrawImage(bitmap, base.Point.X, base.Point.Y);
@@ -316,7 +318,9 @@ using 刷服器;namespace 刷服器.MyControl
                 }
             }
             Graphics graphics = Graphics.FromImage(this.bmp);
-            graphics.Clear(Color.White);
+            graphics.Clear(this.BackColor);
+            // The rows move under a pointer that stays still, so the hovered row is found anew.
+            this.mouseEnterIndex = -1;
             // num counts every row, including off-screen ones, so it stays equal to the row's
             // index in subtrings.
             int num = 0;
@@ -332,16 +336,21 @@ using 刷服器;namespace 刷服器.MyControl
                 {
                     if (this.itemEvent)
                     {
+                        bool over = Control_GDI.OverLarp(this.MousePoint.X, this.MousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height);
                         // The selected row keeps its pressed look even while hovered.
                         if (this.mouseDownIndex != -1 && this.mouseDownIndex == num)
                         {
+                            if (over)
+                            {
+                                this.mouseEnterIndex = num;
+                            }
                             current.MouseDown(graphics);
                             num++;
                             continue;
                         }
                         // Hover is tested in host coordinates, so the row's bitmap position is
                         // shifted by listPoint.
-                        if (Control_GDI.OverLarp(this.MousePoint.X, this.MousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height))
+                        if (over)
                         {
                             this.mouseEnterIndex = num;
                             current.MouseEnter(graphics);
@@ -688,7 +697,9 @@ using 刷服器;namespace 刷服器.MyControl
                     this.ScrollBar.Scroll(graphics);
                 }
                 // A clone is kept because the source bitmap is disposed at the end of the using
-                // block. The BitMap setter also hands the clone to the scroll bar.
+                // block. The BitMap setter also hands the clone to the scroll bar, and the bitmap
+                // it replaces is released.
+                this.bmp.Dispose();
                 this.BitMap = (Bitmap)bitmap.Clone();
             }
             base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);

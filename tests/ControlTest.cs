@@ -44,7 +44,7 @@ namespace 刷服器.Tests
         {
             Ui.Run(() =>
             {
-                List list = NewList(new Form(), 5);
+                List list = NewList(new Form(), 30);
                 var raised = new List<object>();
                 list.mouseDown += (obj, e) => raised.Add(obj);
                 var press = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
@@ -52,11 +52,16 @@ namespace 刷服器.Tests
                 list.MouseDown(press);
                 list.MouseDown(press);
                 Assert.Equal(3, list.DownIndex);
+                // A wheel turn that brings the selected row under the still pointer hovers that row.
+                Move(list, 2);
+                list.ListScroll(-list.ListItem[2].Size.Height).Dispose();
+                list.MouseDown(press);
+                Assert.Equal(3, list.DownIndex);
                 list.CanSelect = false;
                 Move(list, 1);
                 list.MouseDown(press);
                 Assert.Equal(3, list.DownIndex);
-                Assert.Equal(new object[] { 3, 3, 1 }, raised);
+                Assert.Equal(new object[] { 3, 3, 3, 1 }, raised);
             });
         }
 

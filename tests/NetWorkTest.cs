@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
@@ -35,6 +36,7 @@ namespace 刷服器.Tests
         [Fact]
         public async Task UDP_Latency_MeasuresAnAnswerAndGives999ForSilence()
         {
+            int sockets = File.ReadAllLines("/proc/net/udp").Length;
             foreach (JToken server in Ui.Servers.Where(s => s["delay"] != null).Take(1).Concat(Ui.Servers.Where(s => s["silent"] != null).Take(1)))
             {
                 string[] address = ((string)server["address"]).Split(':');
@@ -45,6 +47,8 @@ namespace 刷服器.Tests
                 else
                     Assert.InRange(probe.Latency, (int)server["delay"], 998);
             }
+            // Each probe closes its socket, answered or not.
+            Assert.Equal(sockets, File.ReadAllLines("/proc/net/udp").Length);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System.Drawing;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
@@ -125,13 +128,36 @@ namespace 刷服器.Tests
                 Ui.Until(() => Ui.Boxes.Count == 2);
                 Assert.Contains("404", Ui.Boxes[1]);
                 Assert.Empty(Rows(main).ListItem);
+
+                // A list whose address has no port fails the same way, and refreshing goes on.
+                var listener = new HttpListener();
+                listener.Prefixes.Add("http://127.0.0.1:18080/");
+                listener.Start();
+                listener.BeginGetContext(r =>
+                {
+                    HttpListenerContext context = listener.EndGetContext(r);
+                    byte[] body = Encoding.UTF8.GetBytes("[{\"hostname\":\"甲\",\"mode\":\"战役\",\"players\":\"1/8\",\"address\":\"127.0.0.1\",\"plugins\":[]},{\"total_players\":1,\"total_capacity\":8}]");
+                    context.Response.OutputStream.Write(body, 0, body.Length);
+                    context.Response.Close();
+                }, null);
+                crawler.Url = "http://127.0.0.1:18080/";
+                Press(main, "refresh");
+                Ui.Until(() => Ui.Boxes.Count == 3 && Ui.Get<bool>(page, "_canrefresh"));
+                listener.Close();
+                Assert.Empty(Rows(main).ListItem);
+
+                // The timer's refresh runs on the UI thread between its messages, never beside them.
                 crawler.Url = url;
-                Ui.Call(page, "OnTimedEvent", null, null);
+                var timer = Ui.Get<System.Timers.Timer>(page, "_refreshList");
+                timer.AutoReset = false;
+                timer.Interval = 100;
+                Thread.Sleep(500);
+                Assert.True(Ui.Get<bool>(page, "_canrefresh"));
                 Ui.Until(() => Ui.Get<bool>(page, "_canrefresh") && Rows(main).ListItem.Count == Ui.Servers.Count);
                 crawler.Url = url.Replace("list_public", "missing");
                 Ui.Call(page, "OnTimedEvent", null, null);
                 Ui.Until(() => Rows(main).ListItem.Count == 0 && Ui.Get<bool>(page, "_canrefresh"));
-                Assert.Equal(2, Ui.Boxes.Count);
+                Assert.Equal(3, Ui.Boxes.Count);
             });
         }
 
@@ -183,6 +209,14 @@ namespace 刷服器.Tests
                 Assert.Equal("模式：" + server["mode"], Cell(info[1], 0));
                 Assert.Equal("地址：" + server["address"], Cell(info[2], 0));
                 Assert.Equal(server["players"].Select(p => (string)p["name"]), Rows(main, "playerList").ListItem.Select(r => r.Item[0]));
+
+                // The reply to a selection that a newer one has taken over changes nothing.
+                object shown = Ui.Get<object>(Page(main), "gameInfo");
+                Point row = Row(Rows(main), 6);
+                Ui.Click(main, row.X, row.Y);
+                Ui.Get<CancellationTokenSource>(Page(main), "cts").Cancel();
+                Ui.Pump(1000);
+                Assert.Same(shown, Ui.Get<object>(Page(main), "gameInfo"));
             });
         }
 
@@ -308,12 +342,14 @@ namespace 刷服器.Tests
                 Point thumb = new Point(list.ScrollBar.Point.X + list.ListPoint.X + 5, list.ListPoint.Y + 5);
                 Ui.Call(main, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, thumb.X, thumb.Y, 0));
                 Ui.Call(main, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, thumb.X, thumb.Y, 0));
-                for (int y = thumb.Y; y <= thumb.Y + 500; y += 50)
+                // The list follows the thumb on each move, and reaches its end with the thumb.
+                Ui.Call(main, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, thumb.X, thumb.Y + 50, 0));
+                Assert.True(list.ListItem[0].Point.Y < 0);
+                for (int y = thumb.Y + 100; y <= thumb.Y + 500; y += 50)
                     Ui.Call(main, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, thumb.X, y, 0));
                 Ui.Call(main, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, thumb.X, thumb.Y + 500, 0));
-                // The list follows the thumb a move behind, and stops short of its end.
                 Item_Parent last = list.ListItem.Last();
-                Assert.InRange(last.Point.Y + last.Size.Height, list.BitMap.Height, list.BitMap.Height + 60);
+                Assert.Equal(list.BitMap.Height, last.Point.Y + last.Size.Height);
             });
         }
 

@@ -46,14 +46,14 @@ namespace 刷服器.MyControl
         {
             if (DrawSpileLine)
             {
-                Pen pen = new Pen(LineColor, lineHeight);
+                using Pen pen = new Pen(LineColor, lineHeight);
                 Control_GDI.DrawLine(pen, graphics, Point.X, Point.Y, Point.X+Size.Width,Point.Y);
             }
             int x, y;
 
             x = Point.X;
             y = Point.Y + OffsetUp;
-            Font font = new Font("微软雅黑", FontSize, FontStyle.Bold);
+            using Font font = new Font("微软雅黑", FontSize, FontStyle.Bold);
                 // Loops over itemsWidth, not Item, so this only runs after DrawItem has set the
                 // widths, and Item needs at least as many entries as there are widths.
                 for (int i = 0; i < itemsWidth.Length; i++)
@@ -73,15 +73,18 @@ namespace 刷服器.MyControl
                     }
                     if (index != -1)
                     {
-                        Control_GDI.DrawString(graphics, Item[i], font, new SolidBrush(penColor[index]),
-                        new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
+                        using (SolidBrush brush = new SolidBrush(penColor[index]))
+                            Control_GDI.DrawString(graphics, Item[i], font, brush,
+                            new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
                     }
                     else
                     {
                         // Columns without a badge use the regular weight and FontColor; badge
                         // columns use bold and their own colour.
-                        Control_GDI.DrawString(graphics, Item[i], new Font("微软雅黑", FontSize), new SolidBrush(FontColor),
-                        new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
+                        using (Font regular = new Font("微软雅黑", FontSize))
+                        using (SolidBrush brush = new SolidBrush(FontColor))
+                            Control_GDI.DrawString(graphics, Item[i], regular, brush,
+                            new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
                     }
                 
                 // Columns sit next to each other: a 3-column row with widths 80, 120, 60 places
@@ -171,10 +174,11 @@ namespace 刷服器.MyControl
                 if (DrawSpileLine)
                 {
                     // DrawItem draws the line with LinePiexl while ReFresh uses lineHeight.
-                    Pen pen = new Pen(LineColor, LinePiexl);
+                    using Pen pen = new Pen(LineColor, LinePiexl);
                     Control_GDI.DrawLine(pen, graphics, x, Point.Y, x + Size.Width, Point.Y);
                 }
-                Font font = new Font("微软雅黑", FontSize);
+                using Font font = new Font("微软雅黑", FontSize);
+                using Font bold = new Font("微软雅黑", FontSize, FontStyle.Bold);
                 for (int i = 0; i < width.Length; i++)
                 {
                     int left = Control_GDI.Horizontal_Align(h_Align, font, Item[i], graphics, itemsWidth[i]);
@@ -184,17 +188,19 @@ namespace 刷服器.MyControl
                         index = (itemIndex.IndexOf(i));
                     if (index != -1)
                     {
-                        SizeF size = Control_GDI.MeasureString(graphics, Item[i],new Font("微软雅黑", FontSize, FontStyle.Bold));
+                        SizeF size = Control_GDI.MeasureString(graphics, Item[i], bold);
                         Control_GDI.DrawRoundedRectangle(graphics, _brush[index], x + left + TextOffSet.X, y + top  + TextOffSet.Y, size.Width, size.Height, 10);
                     }
                     if (index != -1)
                     {
-                        Control_GDI.DrawString(graphics, Item[i], new Font("微软雅黑", FontSize, FontStyle.Bold), new SolidBrush(penColor[index]),
-                        new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
+                        using (SolidBrush brush = new SolidBrush(penColor[index]))
+                            Control_GDI.DrawString(graphics, Item[i], bold, brush,
+                            new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
                     }
                     else
                     {
-                        Control_GDI.DrawString(graphics, Item[i], font, new SolidBrush(FontColor), new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
+                        using (SolidBrush brush = new SolidBrush(FontColor))
+                            Control_GDI.DrawString(graphics, Item[i], font, brush, new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
                     }
                     x += itemsWidth[i];
                 }

@@ -62,7 +62,7 @@ namespace 刷服器.MyControl
             //玩家ID
             if (DrawSpileLine)
             {
-                Pen pen = new Pen(LineColor, lineHeight);
+                using Pen pen = new Pen(LineColor, lineHeight);
                 Control_GDI.DrawLine(pen, graphics, Point.X, Point.Y, Point.X + Size.Width, Point.Y);
             }
             SetText(graphics);
@@ -182,7 +182,8 @@ namespace 刷服器.MyControl
             Rectangle rect = new Rectangle(new Point(Point.X, Point.Y - offect), new Size(Size.Width, Size.Height +offect));
             // Fills the same extended area that List_Item1's MouseLeave repaints, directly with
             // FillRectangle.
-            graphics.FillRectangle(new SolidBrush(LeaveColor), rect);
+            using (SolidBrush brush = new SolidBrush(LeaveColor))
+                graphics.FillRectangle(brush, rect);
             ReFresh(graphics);
         }
 

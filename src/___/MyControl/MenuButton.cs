@@ -31,7 +31,8 @@ namespace 刷服器.MyControl
 
             // Passing Size as the corner radius rounds the highlight as far as
             // DrawRoundedRectangle allows.
-            DrawRoundedRectangle(graphics, new SolidBrush(c), Point.X, Point.Y, Size, Size, Size);
+            using (SolidBrush brush = new SolidBrush(c))
+                DrawRoundedRectangle(graphics, brush, Point.X, Point.Y, Size, Size, Size);
             DrawImage(graphics, Icon, new Point(_x, _y), new Size(IconSize, IconSize));
 
         }

@@ -142,7 +142,7 @@ namespace 刷服器.MyControl
         public void DrawMenu(Graphics graphics)
         {
             // The background is redrawn first on every call so old highlights are covered.
-            Graphics _graphicsimg = Graphics.FromImage(_bitmap);
+            using Graphics _graphicsimg = Graphics.FromImage(_bitmap);
             if (background != null)
             {
                 _graphicsimg.DrawImage(background, 0, 0);

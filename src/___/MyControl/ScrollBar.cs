@@ -156,7 +156,7 @@ namespace 刷服器.MyControl
 
                     // Only a change of colour repaints, so moving inside the thumb does not redraw
                     // on every event.
-                    var g = Graphics.FromImage(bmp);
+                    using var g = Graphics.FromImage(bmp);
                     scrollColor = EnterColor;
 
 
@@ -187,7 +187,7 @@ namespace 刷服器.MyControl
                 {
 
 
-                    var g = Graphics.FromImage(bmp);
+                    using var g = Graphics.FromImage(bmp);
 
                   
                     scrollColor = LeaveColor;
@@ -267,15 +267,15 @@ namespace 刷服器.MyControl
 
             double f = ((double)(ListHeight - bmp.Height)) / (double)(bmp.Height - Size.Height);
 
-            // The current thumb Y is turned into a list offset. Adding ListY gives how far the
+            // The new thumb Y is turned into a list offset. Adding ListY gives how far the
             // list lags the thumb, and that amount is scrolled.
-            f *= Point.Y;
+            f *= y;
 
-            int ff = (int)(f+ListY);
+            // Rounded, so that the bottom of the track gives the list's very end.
+            int ff = (int)Math.Round(f+ListY);
 
-         // Returns early when the thumb has not moved and the list already matches it, or the
-         // thumb is at the bottom.
-         if (y == Point.Y && (ff == 0 ||  Point.Y == bmp.Height - Size.Height)) return;   
+         // Returns early when the thumb has not moved and the list already matches it.
+         if (y == Point.Y && ff == 0) return;   
 
          Point = new Point(Point.X, y);
 
@@ -370,8 +370,10 @@ namespace 刷服器.MyControl
             if (!Visible) return;
             // The whole track column is cleared to white before the thumb is painted, so the old
             // thumb does not stay behind.
-            graphics.FillRectangle(new SolidBrush(Color.White), Point.X, 0, Size.Width, bmp.Height);
-            DrawRoundedRectangle(graphics, new SolidBrush(scrollColor), Point.X, Point.Y, Size.Width,Size.Height, 10);
+            using (SolidBrush white = new SolidBrush(Color.White))
+                graphics.FillRectangle(white, Point.X, 0, Size.Width, bmp.Height);
+            using (SolidBrush thumb = new SolidBrush(scrollColor))
+                DrawRoundedRectangle(graphics, thumb, Point.X, Point.Y, Size.Width,Size.Height, 10);
 
 
         }

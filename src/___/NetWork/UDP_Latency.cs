@@ -22,7 +22,8 @@ namespace 刷服器.NetWork
 		/// </summary>
 		public async Task SendPack()
 		{
-			UdpClient udpClient = new UdpClient();
+			// The socket is closed when the probe ends, answered or not.
+			using UdpClient udpClient = new UdpClient();
 			byte[] array = new byte[]
 	{
 		byte.MaxValue,

@@ -150,8 +150,10 @@ namespace 刷服器.Page
             _playerMenu.mouseDown += _playerMenu_mouseDown;
             _playerMenu.Width = 170;
             #endregion
-            // 120000 ms is two minutes. Elapsed fires on a thread-pool thread, not the UI thread.
+            // 120000 ms is two minutes. Elapsed is handed to the UI thread through parent, as the
+            // refresh draws, opens dialogs and shares the list state with the UI.
             _refreshList = new System.Timers.Timer(120000);
+            _refreshList.SynchronizingObject = parent;
             _refreshList.Elapsed += new System.Timers.ElapsedEventHandler(OnTimedEvent);
             _refreshList.Enabled = true;
 
@@ -211,19 +213,20 @@ namespace 刷服器.Page
 
         async Task GetServerData(CancellationToken ct)
         {
-            // The player selection is dropped first because the player list is about to be
-            // replaced by another server's players.
-            _playerIndex = -1;
             if (list.DownIndex == -1 || ct.IsCancellationRequested) return;
             // The index is captured before the request is awaited, so the details belong to the
             // row selected when the request began even if the user clicks elsewhere meanwhile.
             int index = list.DownIndex;
             //获取数据
-            gameInfo = await _DataCrawler.PostRequest("https://server-list.example/game_center2/", _searchList[index][3]);
+            Server_DataCrawler.GameInfo info = await _DataCrawler.PostRequest("https://server-list.example/game_center2/", _searchList[index][3]);
             // A cancelled request is still awaited to completion; checking the token here stops a
             // stale reply from overwriting a newer selection.
-            if (gameInfo != null && !ct.IsCancellationRequested)
+            if (info != null && !ct.IsCancellationRequested)
             {
+                gameInfo = info;
+                // The player selection is dropped with the players it indexed, as the player list
+                // is replaced by this server's players below.
+                _playerIndex = -1;
                 List<Item_Parent> serverData_Item = new List<Item_Parent>();
                 string[] items1 = new string[] { _searchList[index][0], "模式：" + _searchList[index][1], "地址：" + _searchList[index][3], "难度：" + _searchList[index][2], "服務端：" + gameInfo.mode, "難度：" + gameInfo.difficulty, "存活：" + gameInfo.tick + "天数" };
                 for (int i = 0; i < items1.Length; i++)
@@ -354,6 +357,8 @@ namespace 刷服器.Page
             {
 
                 visible = value;
+                // A hidden page takes its search box with it; Render shows it again.
+                if (!value) _searchBox.Visible = false;
             }
         }
 
@@ -399,6 +404,58 @@ namespace 刷服器.Page
                     // Both fields point at the same list, so after a refresh the search view is
                     // the full list until a new search replaces it.
                     _searchList = _serverList = await _DataCrawler.GetServerAsync();
+
+                    if (_serverList != null)
+                    {
+                        Random rand = new Random();
+                        int Port = rand.Next(49152, 60535);
+                        // The last row of the server list is a totals row, not a server: only the
+                        // first Count - 1 rows get a latency probe and a list item, and the last row
+                        // supplies the player / capacity figures. An empty result makes the array
+                        // length -1 and throws here; the catch below reports it as a failed fetch.
+                        UDP_Latency[] packs = new UDP_Latency[_serverList.Count - 1];
+
+                        List<List<string>> lists = new List<List<string>>();
+                        for (int a = 0; a < _serverList.Count - 1; a++)
+                        {
+                            lists.Add(new List<string>());
+                            lists[a].Add(_serverList[a][0]);
+                            lists[a].Add(_serverList[a][1]);
+                            lists[a].Add(_serverList[a][2]);
+                            // Address is expected as "ip:port"; a value without a colon or with a
+                            // non-numeric port throws and ends the refresh like a failed fetch.
+                            string ip = _serverList[a][3].Split(':')[0];
+                            int port = int.Parse(_serverList[a][3].Split(':')[1]);
+                            packs[a] = new UDP_Latency();
+                            packs[a].IP = ip;
+                            packs[a].Port = port;
+                            // Each probe listens on its own local port, counting up from a random
+                            // start; with many servers the count can pass the random range, so the
+                            // start is kept below 60535.
+                            packs[a].ReceivePort = Port++;
+                            // 999 stays as the shown latency for any server whose reply does not
+                            // arrive before the wait ends.
+                            packs[a].Latency = 999;
+                            packs[a].SendPack();
+                        }
+                        // Replies are collected for one second, then every row is drawn with whatever
+                        // latency each probe holds at that moment; slower servers keep 999.
+                        await Task.Delay(1000);
+                        // Clearing after the wait keeps the old list on screen while probes are in
+                        // flight and resets the selection, since row indexes change with the new data.
+                        ClearData();
+                        for (int a = 0; a < packs.Length; a++)
+                        {
+                            string[] list1 = new string[] { lists[a][0], lists[a][1], lists[a][2], packs[a].Latency.ToString() };
+                            List_Item1 item = new List_Item1(list1);
+                            item.FontSize = 11;
+                            item.SetRectangle(new List<int>() { 2, 3 }, new Brush[] { new SolidBrush(GetNumsColor(lists[a][2])), new SolidBrush(GetLatencyColor(packs[a].Latency)) }, new Color[] { Color.White, Color.White });
+                            _serverItem.Add(item);
+                        }
+                        list.DrawItem(_serverItem);
+                        ServerNums(_serverList.Count - 1);
+                        PlayerNums(_serverList[_serverList.Count - 1][0] + " / " + _serverList[_serverList.Count - 1][1]);
+                    }
                 }
                 catch (Exception e)
                 {
@@ -410,59 +467,6 @@ namespace 刷服器.Page
                     // Reset here because the early return skips the reset at the end.
                     _canrefresh = true;
                     return;
-                }
-
-
-                if (_serverList != null)
-                {
-                    Random rand = new Random();
-                    int Port = rand.Next(49152, 60535);
-                    // The last row of the server list is a totals row, not a server: only the
-                    // first Count - 1 rows get a latency probe and a list item, and the last row
-                    // supplies the player / capacity figures. An empty result makes the array
-                    // length -1 and throws here.
-                    UDP_Latency[] packs = new UDP_Latency[_serverList.Count - 1];
-
-                    List<List<string>> lists = new List<List<string>>();
-                    for (int a = 0; a < _serverList.Count - 1; a++)
-                    {
-                        lists.Add(new List<string>());
-                        lists[a].Add(_serverList[a][0]);
-                        lists[a].Add(_serverList[a][1]);
-                        lists[a].Add(_serverList[a][2]);
-                        // Address is expected as "ip:port"; a value without a colon or with a
-                        // non-numeric port throws and aborts the whole refresh.
-                        string ip = _serverList[a][3].Split(':')[0];
-                        int port = int.Parse(_serverList[a][3].Split(':')[1]);
-                        packs[a] = new UDP_Latency();
-                        packs[a].IP = ip;
-                        packs[a].Port = port;
-                        // Each probe listens on its own local port, counting up from a random
-                        // start; with many servers the count can pass the random range, so the
-                        // start is kept below 60535.
-                        packs[a].ReceivePort = Port++;
-                        // 999 stays as the shown latency for any server whose reply does not
-                        // arrive before the wait ends.
-                        packs[a].Latency = 999;
-                        packs[a].SendPack();
-                    }
-                    // Replies are collected for one second, then every row is drawn with whatever
-                    // latency each probe holds at that moment; slower servers keep 999.
-                    await Task.Delay(1000);
-                    // Clearing after the wait keeps the old list on screen while probes are in
-                    // flight and resets the selection, since row indexes change with the new data.
-                    ClearData();
-                    for (int a = 0; a < packs.Length; a++)
-                    {
-                        string[] list1 = new string[] { lists[a][0], lists[a][1], lists[a][2], packs[a].Latency.ToString() };
-                        List_Item1 item = new List_Item1(list1);
-                        item.FontSize = 11;
-                        item.SetRectangle(new List<int>() { 2, 3 }, new Brush[] { new SolidBrush(GetNumsColor(lists[a][2])), new SolidBrush(GetLatencyColor(packs[a].Latency)) }, new Color[] { Color.White, Color.White });
-                        _serverItem.Add(item);
-                    }
-                    list.DrawItem(_serverItem);
-                    ServerNums(_serverList.Count - 1);
-                    PlayerNums(_serverList[_serverList.Count - 1][0] + " / " + _serverList[_serverList.Count - 1][1]);
                 }
                 _canrefresh = true;
 

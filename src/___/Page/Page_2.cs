@@ -25,9 +25,10 @@ namespace 刷服器.Page
         public void Render(Graphics g)
         {
             if (!visible) return;
-            Control_GDI.DrawRoundedRectangle(g,
-                new SolidBrush(Color.Red),
-                105,100,350,400,20);
+            using (SolidBrush brush = new SolidBrush(Color.Red))
+                Control_GDI.DrawRoundedRectangle(g,
+                    brush,
+                    105,100,350,400,20);
         }
     }
 }
