@@ -230,6 +230,7 @@ namespace 刷服器
         int _downIndex = -1;
         private bool canClose = false;
         Stopwatch stopwatch = new Stopwatch();
+        int _shows = 0;
         private bool MouseEnterSub(Point mousePoint)
         {
             int index = 0;
@@ -260,7 +261,8 @@ namespace 刷服器
                             }
                             item.MouseEnter(g);
                         }
-                        MainPanel.CreateGraphics().DrawImage(bm, 0, 0);
+                        using (Graphics panel = MainPanel.CreateGraphics())
+                            panel.DrawImage(bm, 0, 0);
                     }
                     _enterIndex = index;
                     return true;
@@ -282,7 +284,8 @@ namespace 刷服器
                         {
                             _Items[_enterIndex].MouseDown(g);
                         }
-                        MainPanel.CreateGraphics().DrawImage(bm, 0, 0);
+                        using (Graphics panel = MainPanel.CreateGraphics())
+                            panel.DrawImage(bm, 0, 0);
                     }
                     _downIndex = _enterIndex;
                 }
@@ -315,16 +318,18 @@ namespace 刷服器
         {
             if (this.Visible)
             {
+                int show = ++_shows;
                 stopwatch.Restart();
                 canClose = false;
                 // Until this delay ends, leaving the panel only clears the highlight instead of
                 // hiding, so the menu is not dismissed by the pointer motion that opened it.
                 await Task.Delay(1000);
+                // The one-second wait can outlive a later show, whose own wait ends its guard; a
+                // stale continuation leaves it alone. Restart on a newer Visible=true also resets
+                // the stopwatch, so a stale continuation does not hide the window.
+                if (show != _shows) return;
                 canClose = true;
 
-                // The one-second wait can outlive a later show: Restart on a newer Visible=true
-                // resets the stopwatch, so a stale continuation sees less than one second elapsed
-                // and does not hide the window.
                 if (_enterIndex == -1 && this.Visible && stopwatch.Elapsed.TotalSeconds >= 1)
                     MainPanel_MouseLeave(null, null);
             }
@@ -359,7 +364,8 @@ namespace 刷服器
                     }
 
                 }
-                MainPanel.CreateGraphics().DrawImage(bm, 0, 0);
+                using (Graphics panel = MainPanel.CreateGraphics())
+                    panel.DrawImage(bm, 0, 0);
             }
             this._enterIndex = -1;
             _downIndex = -1;

@@ -146,7 +146,7 @@ namespace 刷服器.MyControl
 		/// </summary>
 		public static void DrawRoundedRectangle(Graphics g, Brush brush, float x, float y, float width, float height, float radius)
 		{
-			GraphicsPath graphicsPath = new GraphicsPath();
+			using GraphicsPath graphicsPath = new GraphicsPath();
 			graphicsPath.StartFigure();
 			// Arcs run clockwise from the top-right corner; CloseFigure adds the straight edges
 			// between them.
@@ -167,7 +167,7 @@ namespace 刷服器.MyControl
 		/// </summary>
 		public static void DrawRoundedRectangle(Graphics g, Pen pen, float x, float y, float width, float height, float radius)
 		{
-			GraphicsPath graphicsPath = new GraphicsPath();
+			using GraphicsPath graphicsPath = new GraphicsPath();
 			graphicsPath.StartFigure();
 			graphicsPath.AddArc(x + width - radius, y, radius, radius, 270f, 90f);
 			graphicsPath.AddArc(x + width - radius, y + height - radius, radius, radius, 0f, 90f);
@@ -213,7 +213,8 @@ namespace 刷服器.MyControl
 			g.InterpolationMode = InterpolationMode.HighQualityBicubic;
 			g.PixelOffsetMode = PixelOffsetMode.HighQuality;
 			g.CompositingQuality = CompositingQuality.HighQuality;
-			g.FillRectangle(new SolidBrush(color), point.X, point.Y, size.Width, size.Height);
+			using (SolidBrush brush = new SolidBrush(color))
+				g.FillRectangle(brush, point.X, point.Y, size.Width, size.Height);
 		}
 
 		/// <summary>

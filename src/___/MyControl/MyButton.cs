@@ -144,7 +144,8 @@ namespace 刷服器.MyControl
                 text = value;
                 // The caption is measured once here with the regular font, and that size is reused
                 // to centre the bold text when it is drawn.
-                this.fontPixel = MeasureString(Graphics, value, new Font(FontName, FontSize));
+                using (Font font = new Font(FontName, FontSize))
+                    this.fontPixel = MeasureString(Graphics, value, font);
             }
         }
 
@@ -289,7 +290,7 @@ namespace 刷服器.MyControl
             {
                 using (Graphics g = Graphics.FromImage(b))
                 {
-                    g.Clear(Color.White);
+                    g.Clear(BackColor);
 
                     // The icon sits at the left edge while shrinking.
                     int x_ = 0;
@@ -299,7 +300,8 @@ namespace 刷服器.MyControl
                     }
                     else
                     {
-                        DrawRoundedRectangle(g, new SolidBrush(LeaveColor), 0, 0, roundSize.Width, roundSize.Height, originalWidth);
+                        using (SolidBrush leave = new SolidBrush(LeaveColor))
+                            DrawRoundedRectangle(g, leave, 0, 0, roundSize.Width, roundSize.Height, originalWidth);
                     }
                     int y_ = (roundSize.Height - iconSize) / 2 + iconOffet.Y;//图标居中
                     DrawImage(g, icon, new Point(x_, y_), new Size(iconSize, iconSize));
@@ -309,7 +311,7 @@ namespace 刷服器.MyControl
                 // Before each shrink frame, the old frame is wiped with a strip half a step wider
                 // on each side than the new width, so no leftover edge remains outside the smaller
                 // bitmap.
-                DrawRectangle(Graphics, Color.White, new Point(location.X - step / 2, location.Y), new Size(roundSize.Width + step, roundSize.Height));
+                DrawRectangle(Graphics, BackColor, new Point(location.X - step / 2, location.Y), new Size(roundSize.Width + step, roundSize.Height));
                 DrawImage(Graphics, b, location, b.Size);
             }
             #endregion
@@ -363,7 +365,9 @@ namespace 刷服器.MyControl
                         int dx = (int)fontPixel.Width / 2; int dy = (int)fontPixel.Height / 2;
                         x_ = (roundSize.Width / 2) - dx;
                         y_ = (roundSize.Height / 2) - dy;
-                        DrawString(g, text, new Font(FontName, FontSize, FontStyle.Bold), new SolidBrush(FontColor), new Point(x_ + textPoint.X, y_ + textPoint.Y));
+                        using (Font font = new Font(FontName, FontSize, FontStyle.Bold))
+                        using (SolidBrush fontBrush = new SolidBrush(FontColor))
+                            DrawString(g, text, font, fontBrush, new Point(x_ + textPoint.X, y_ + textPoint.Y));
                     }
 
                 }
@@ -514,7 +518,9 @@ namespace 刷服器.MyControl
                     int dx = (int)fontPixel.Width / 2; int dy = (int)fontPixel.Height / 2;
                     x_ = (roundSize.Width / 2) - dx;
                     y_ = (roundSize.Height / 2) - dy;
-                    DrawString(g, text, new Font(FontName, FontSize, FontStyle.Bold), new SolidBrush(Color.White), new Point(x_ + textPoint.X, y_ + textPoint.Y));
+                    using (Font font = new Font(FontName, FontSize, FontStyle.Bold))
+                    using (SolidBrush fontBrush = new SolidBrush(FontColor))
+                        DrawString(g, text, font, fontBrush, new Point(x_ + textPoint.X, y_ + textPoint.Y));
                 }
 
                 DrawImage(graphics, b, location, b.Size);
@@ -616,8 +622,10 @@ namespace 刷服器.MyControl
 
             if (AnimatioAction)
             {
-                // Only the flag is set and the timer started. Drawing happens on later ticks.
+                // Only the flags are set and the timer started. Drawing happens on later ticks;
+                // a shrink still running is dropped, so the button widens and stays wide.
                 _change = true;
+                _recover = false;
                 animationTimer.Enabled = true;
             }
             else

@@ -31,7 +31,8 @@ namespace 刷服器.MyControl
                 _text = value;
                 // Text is measured once here with the same font Draw uses, so set FontSize before
                 // Text or centring will use a stale size.
-                fontpixel = MeasureString(Graphics, _text, new Font("黑体", FontSize, FontStyle.Bold));
+                using (Font font = new Font("黑体", FontSize, FontStyle.Bold))
+                    fontpixel = MeasureString(Graphics, _text, font);
             }
         }
 
@@ -55,7 +56,8 @@ namespace 刷服器.MyControl
 
         public void Draw(Graphics graphics)
         {
-            DrawRoundedRectangle(graphics, new SolidBrush(LeaveColor), Point.X, Point.Y, Size.Width, Size.Height, Round);
+            using (SolidBrush leave = new SolidBrush(LeaveColor))
+                DrawRoundedRectangle(graphics, leave, Point.X, Point.Y, Size.Width, Size.Height, Round);
 
             if (Text != string.Empty)
             {
@@ -63,7 +65,9 @@ namespace 刷服器.MyControl
                 // 10 and fontY 4.
                 int fontX = Size.Width / 2 - (int)fontpixel.Width / 2;
                 int fontY = Size.Height / 2 - (int)fontpixel.Height / 2;
-                DrawString(graphics, Text, new Font("黑体", FontSize, FontStyle.Bold), new SolidBrush(FontColor), new Point(Point.X + fontX, Point.Y + fontY));
+                using (Font font = new Font("黑体", FontSize, FontStyle.Bold))
+                using (SolidBrush fontBrush = new SolidBrush(FontColor))
+                    DrawString(graphics, Text, font, fontBrush, new Point(Point.X + fontX, Point.Y + fontY));
             }
         }
 
@@ -78,13 +82,16 @@ namespace 刷服器.MyControl
                 {
                     // Clearing to BackColor fills the corners outside the rounded shape.
                     graphics.Clear(BackColor);
-                    DrawRoundedRectangle(graphics, new SolidBrush(color), 0, 0, Size.Width, Size.Height, Round);
+                    using (SolidBrush fill = new SolidBrush(color))
+                        DrawRoundedRectangle(graphics, fill, 0, 0, Size.Width, Size.Height, Round);
 
                     if (Text != string.Empty)
                     {
                         int fontX = Size.Width / 2 - (int)fontpixel.Width / 2;
                         int fontY = Size.Height / 2 - (int)fontpixel.Height / 2;
-                        DrawString(graphics, Text, new Font("黑体", FontSize, FontStyle.Bold), new SolidBrush(FontColor), new Point(fontX, fontY));
+                        using (Font font = new Font("黑体", FontSize, FontStyle.Bold))
+                        using (SolidBrush fontBrush = new SolidBrush(FontColor))
+                            DrawString(graphics, Text, font, fontBrush, new Point(fontX, fontY));
                     }
                 }
                 Graphics.DrawImage(bitmap, Point);

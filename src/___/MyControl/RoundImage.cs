@@ -52,6 +52,7 @@ namespace 刷服器.MyControl
                 // in the new colour.
                 if (antiColor != value) { 
 
+                    Bitmap?.Dispose();
                     Bitmap = null;
 
                    }
@@ -173,7 +174,8 @@ namespace 刷服器.MyControl
 
 
 
-        readonly HttpClient client = new HttpClient();
+        // One client serves every avatar, so connections are reused rather than left open.
+        static readonly HttpClient client = new HttpClient();
 
 
 
@@ -237,8 +239,9 @@ namespace 刷服器.MyControl
         }
 
         void ClipImage() {
-            // A new Bitmap is made on every call. The image is clipped to the inscribed circle
-            // before the ring is drawn.
+            // A new Bitmap is made on every call, and the one it replaces is released. The image is
+            // clipped to the inscribed circle before the ring is drawn.
+            Bitmap?.Dispose();
             Bitmap = new Bitmap(Size, Size);
 
 
@@ -251,7 +254,7 @@ namespace 刷服器.MyControl
             {
 
 
-                System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath();
+                using System.Drawing.Drawing2D.GraphicsPath gp = new System.Drawing.Drawing2D.GraphicsPath();
 
 
                   gp.AddEllipse(new Rectangle(0, 0, Size, Size));
@@ -297,7 +300,9 @@ namespace 刷服器.MyControl
                        //画圆框
 
 
-                dg.DrawEllipse(new Pen(antiColor, 2), new Rectangle(0, 0, Size, Size));
+                // The 2 px pen is centred on the path, so the ring is inset to stay inside the bitmap.
+                using (Pen ring = new Pen(antiColor, 2))
+                    dg.DrawEllipse(ring, new Rectangle(1, 1, Size - 2, Size - 2));
 
 
 
@@ -317,10 +322,11 @@ namespace 刷服器.MyControl
 
           
 
-            // The bitmap is built from a stream that is disposed right after. It is then redrawn
-            // into Bitmap by ClipImage.
+            // A bitmap needs its stream for its whole life, so the one read from the stream is
+            // copied before the stream is disposed. It is then redrawn into Bitmap by ClipImage.
             using (MemoryStream mimage = new MemoryStream(imgBytes)) {
-                Image = new Bitmap(mimage);
+                using (Bitmap loaded = new Bitmap(mimage))
+                    Image = new Bitmap(loaded);
             }
             ClipImage();
 
