@@ -336,23 +336,22 @@ using 刷服器;namespace 刷服器.MyControl
                 {
                     if (this.itemEvent)
                     {
+                        // Hover is tested in host coordinates, so the row's bitmap position is
+                        // shifted by listPoint. The selected row can be the hovered one too.
                         bool over = Control_GDI.OverLarp(this.MousePoint.X, this.MousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height);
+                        if (over)
+                        {
+                            this.mouseEnterIndex = num;
+                        }
                         // The selected row keeps its pressed look even while hovered.
                         if (this.mouseDownIndex != -1 && this.mouseDownIndex == num)
                         {
-                            if (over)
-                            {
-                                this.mouseEnterIndex = num;
-                            }
                             current.MouseDown(graphics);
                             num++;
                             continue;
                         }
-                        // Hover is tested in host coordinates, so the row's bitmap position is
-                        // shifted by listPoint.
                         if (over)
                         {
-                            this.mouseEnterIndex = num;
                             current.MouseEnter(graphics);
                             num++;
                             continue;

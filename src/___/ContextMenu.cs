@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using 刷服器.MyControl;
 using System.Drawing.Drawing2D;
-using System.Diagnostics;
 
 namespace 刷服器
 {
@@ -229,7 +228,6 @@ namespace 刷服器
         int _enterIndex = -1;
         int _downIndex = -1;
         private bool canClose = false;
-        Stopwatch stopwatch = new Stopwatch();
         int _shows = 0;
         private bool MouseEnterSub(Point mousePoint)
         {
@@ -319,18 +317,16 @@ namespace 刷服器
             if (this.Visible)
             {
                 int show = ++_shows;
-                stopwatch.Restart();
                 canClose = false;
                 // Until this delay ends, leaving the panel only clears the highlight instead of
                 // hiding, so the menu is not dismissed by the pointer motion that opened it.
                 await Task.Delay(1000);
-                // The one-second wait can outlive a later show, whose own wait ends its guard; a
-                // stale continuation leaves it alone. Restart on a newer Visible=true also resets
-                // the stopwatch, so a stale continuation does not hide the window.
+                // The one-second wait can outlive a later show, whose own wait ends its guard and
+                // may hide the window; a stale continuation leaves both alone.
                 if (show != _shows) return;
                 canClose = true;
 
-                if (_enterIndex == -1 && this.Visible && stopwatch.Elapsed.TotalSeconds >= 1)
+                if (_enterIndex == -1 && this.Visible)
                     MainPanel_MouseLeave(null, null);
             }
         }

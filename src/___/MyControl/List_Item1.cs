@@ -54,6 +54,7 @@ namespace 刷服器.MyControl
             x = Point.X;
             y = Point.Y + OffsetUp;
             using Font font = new Font("微软雅黑", FontSize, FontStyle.Bold);
+            using Font regular = new Font("微软雅黑", FontSize);
                 // Loops over itemsWidth, not Item, so this only runs after DrawItem has set the
                 // widths, and Item needs at least as many entries as there are widths.
                 for (int i = 0; i < itemsWidth.Length; i++)
@@ -81,7 +82,6 @@ namespace 刷服器.MyControl
                     {
                         // Columns without a badge use the regular weight and FontColor; badge
                         // columns use bold and their own colour.
-                        using (Font regular = new Font("微软雅黑", FontSize))
                         using (SolidBrush brush = new SolidBrush(FontColor))
                             Control_GDI.DrawString(graphics, Item[i], regular, brush,
                             new Point(x + left + TextOffSet.X, y + top + TextOffSet.Y));
