@@ -228,7 +228,7 @@ namespace 刷服器.Page
                 // is replaced by this server's players below.
                 _playerIndex = -1;
                 List<Item_Parent> serverData_Item = new List<Item_Parent>();
-                string[] items1 = new string[] { _searchList[index][0], "模式：" + _searchList[index][1], "地址：" + _searchList[index][3], "难度：" + _searchList[index][2], "服務端：" + gameInfo.mode, "難度：" + gameInfo.difficulty, "存活：" + gameInfo.tick + "天数" };
+                string[] items1 = new string[] { _searchList[index][0], "模式：" + _searchList[index][1], "地址：" + _searchList[index][3], "玩家：" + _searchList[index][2], "服務端：" + gameInfo.mode, "難度：" + gameInfo.difficulty, "存活：" + gameInfo.tick + "天数" };
                 for (int i = 0; i < items1.Length; i++)
                 {
                     List_Item1 item = new List_Item1(new string[] { items1[i] });
