@@ -217,6 +217,13 @@ namespace 刷服器.Tests
                 Ui.Get<CancellationTokenSource>(Page(main), "cts").Cancel();
                 Ui.Pump(1000);
                 Assert.Same(shown, Ui.Get<object>(Page(main), "gameInfo"));
+
+                // Rows reordered by a refresh while the details load leave them with the clicked row.
+                row = Row(Rows(main), 5);
+                Ui.Click(main, row.X, row.Y);
+                Ui.Get<System.Collections.Generic.List<System.Collections.Generic.List<string>>>(Page(main), "_searchList").Reverse();
+                Ui.Until(() => Ui.Get<object>(Page(main), "gameInfo") != shown);
+                Assert.Equal((string)Ui.Servers[5]["name"], Cell(Rows(main, "serverData").ListItem[0], 0));
             });
         }
 

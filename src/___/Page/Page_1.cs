@@ -214,11 +214,11 @@ namespace 刷服器.Page
         async Task GetServerData(CancellationToken ct)
         {
             if (list.DownIndex == -1 || ct.IsCancellationRequested) return;
-            // The index is captured before the request is awaited, so the details belong to the
-            // row selected when the request began even if the user clicks elsewhere meanwhile.
-            int index = list.DownIndex;
+            // The row is captured before the request is awaited, so the details belong to the row
+            // selected when the request began, even if a click or a refresh changes the rows meanwhile.
+            List<string> row = _searchList[list.DownIndex];
             //获取数据
-            Server_DataCrawler.GameInfo info = await _DataCrawler.PostRequest("https://server-list.example/game_center2/", _searchList[index][3]);
+            Server_DataCrawler.GameInfo info = await _DataCrawler.PostRequest("https://server-list.example/game_center2/", row[3]);
             // A cancelled request is still awaited to completion; checking the token here stops a
             // stale reply from overwriting a newer selection.
             if (info != null && !ct.IsCancellationRequested)
@@ -228,7 +228,7 @@ namespace 刷服器.Page
                 // is replaced by this server's players below.
                 _playerIndex = -1;
                 List<Item_Parent> serverData_Item = new List<Item_Parent>();
-                string[] items1 = new string[] { _searchList[index][0], "模式：" + _searchList[index][1], "地址：" + _searchList[index][3], "玩家：" + _searchList[index][2], "服務端：" + gameInfo.mode, "難度：" + gameInfo.difficulty, "存活：" + gameInfo.tick + "天数" };
+                string[] items1 = new string[] { row[0], "模式：" + row[1], "地址：" + row[3], "玩家：" + row[2], "服務端：" + gameInfo.mode, "難度：" + gameInfo.difficulty, "存活：" + gameInfo.tick + "天数" };
                 for (int i = 0; i < items1.Length; i++)
                 {
                     List_Item1 item = new List_Item1(new string[] { items1[i] });
