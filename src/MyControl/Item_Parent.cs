@@ -1,6 +1,6 @@
 using System.Drawing;
-using System.Runtime.CompilerServices;
-using 刷服器;namespace 刷服器.MyControl
+
+namespace 刷服器.MyControl
 {
     /// <summary>
     /// Base for one row of the list. The List sets each row's Point and Size and then calls these
@@ -30,12 +30,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public int OffsetUp
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.offsetUp;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.offsetUp = value;
@@ -44,28 +42,22 @@ using 刷服器;namespace 刷服器.MyControl
 
         public int ItemRound
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set;
         }
 
         public string[] Item
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set;
         }
 
         public int AnimationStep
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.step;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.step = value;
@@ -74,12 +66,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public int OffsetDown
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.offsetDown;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.offsetDown = value;
@@ -90,7 +80,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// Sets both vertical paddings in one call. The argument order is up then down, the reverse
         /// of the assignment order.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OffSetY(int offsetup, int offsetdown)
         {
             this.offsetDown = offsetdown;
@@ -99,7 +88,6 @@ using 刷服器;namespace 刷服器.MyControl
 
         public Control_GDI.HorizontalAlign Horizontal
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.h_Align = value;
@@ -108,7 +96,6 @@ using 刷服器;namespace 刷服器.MyControl
 
         public Control_GDI.VerticalAlign Vertical
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.v_Align = value;
@@ -117,12 +104,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public float LinePiexl
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.lineHeight;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.lineHeight = value;
@@ -131,12 +116,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public Color LineColor
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.lineColor;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.lineColor = value;
@@ -145,12 +128,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public bool DrawSpileLine
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.drawLine;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.drawLine = value;
@@ -179,7 +160,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// <summary>
         /// The base returns -1. Overrides supply their own measured height.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected virtual int MaxSubHeight(Graphics graphics)
         {
             return -1;
@@ -188,7 +168,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// <summary>
         /// The base returns 0 and does no animation.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual int Animation()
         {
             return 0;
@@ -198,7 +177,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// The defaults are 12 px padding above and below, a 1.5 px separator line drawn in a light
         /// lavender, and content centred both ways.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected Item_Parent()
         {
             this.offsetUp = 12;

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using System.Runtime.CompilerServices;
-using 刷服器;namespace 刷服器.MyControl
+
+namespace 刷服器.MyControl
 {
     /// <summary>
     /// Draws a title row and a scrollable bitmap of rows under it. The title row is drawn straight
@@ -40,12 +40,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public string[] Head
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.head;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.head = value;
@@ -54,12 +52,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public int EnterIndex
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.mouseEnterIndex;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.mouseEnterIndex = value;
@@ -68,28 +64,22 @@ using 刷服器;namespace 刷服器.MyControl
 
         public Point MousePoint
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set;
         }
 
         public bool CanSelect
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set;
         }
 
         public int DownIndex
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.mouseDownIndex;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.mouseDownIndex = value;
@@ -98,12 +88,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public ScrollBar ScrollBar
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.scrollBar;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.scrollBar = value;
@@ -112,12 +100,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public bool ItemEvent
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.itemEvent;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.itemEvent = value;
@@ -126,12 +112,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public int TitleOffSet
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.offSetY;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.offSetY = value;
@@ -140,7 +124,6 @@ using 刷服器;namespace 刷服器.MyControl
 
         public Control_GDI.HorizontalAlign Horizontal
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.h_Align = value;
@@ -149,7 +132,6 @@ using 刷服器;namespace 刷服器.MyControl
 
         public Control_GDI.VerticalAlign Vertical
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.v_Align = value;
@@ -161,7 +143,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// </summary>
         public int SetScroll_X
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.scrollBar.Point = new Point(value, 0);
@@ -170,14 +151,12 @@ using 刷服器;namespace 刷服器.MyControl
 
         public Bitmap BitMap
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.bmp;
             }
             // The scroll bar draws onto the same bitmap, so it must follow every replacement of
             // it.
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.bmp = value;
@@ -187,7 +166,6 @@ using 刷服器;namespace 刷服器.MyControl
 
         public event Control_GDI.MouseEvent mouseDown;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List(Point point, Graphics graphics, string[] head, int[] headWidth)
         {
             this.offSetY = 0;
@@ -219,7 +197,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// tallest measured title. The rows start below it plus TitleOffSet, and the scroll bar is
         /// given that new origin.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DrawTitle(Graphics graphics)
         {
             int num = 0;
@@ -250,7 +227,6 @@ using 刷服器;namespace 刷服器.MyControl
             this.ScrollBar.ParentPoint = this.listPoint;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int HeadWidth()
         {
             int num = 0;
@@ -264,7 +240,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// <summary>
         /// Returns the tallest measured height among the titles, or 0 when there are no titles.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int MaxHeight(Graphics graphics, string[] head, Font font)
         {
             int num = 0;
@@ -287,7 +262,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// -30. Returns null when there is nothing to move. Otherwise returns an undisposed
         /// Graphics on bmp, which the caller must dispose.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Graphics ListScroll(int offset)
         {
             if (this.subtrings.Count == 0 || offset == 0)
@@ -369,7 +343,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// The wheel only acts while the pointer is over the row bitmap. Only the sign of Delta is
         /// used; each notch moves a fixed offset.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseWheel(MouseEventArgs e, int offset)
         {
             if (!Control_GDI.OverLarp(e.X, e.Y, this.listPoint.X, this.listPoint.Y, this.bmp.Width, this.bmp.Height))
@@ -379,7 +352,6 @@ using 刷服器;namespace 刷服器.MyControl
             this.ScrollBar.MouseWheel((e.Delta > 0) ? offset : (-offset));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Draw(Graphics graphics)
         {
             this.DrawTitle(graphics);
@@ -389,7 +361,6 @@ using 刷服器;namespace 刷服器.MyControl
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseMove(Point mousePoint)
         {
             this.MousePoint = mousePoint;
@@ -417,12 +388,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public List<Item_Parent> ListItem
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.subtrings;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.subtrings = value;
@@ -431,12 +400,10 @@ using 刷服器;namespace 刷服器.MyControl
 
         public Point ListPoint
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.listPoint;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.listPoint = value;
@@ -447,7 +414,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// The scroll bar always sees the click first. Row clicks count only while a row is
         /// hovered.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseDown(MouseEventArgs e)
         {
             this.ScrollBar.MouseDown(e.Location);
@@ -496,7 +462,6 @@ using 刷服器;namespace 刷服器.MyControl
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseUp()
         {
             this.ScrollBar.MouseUp();
@@ -506,7 +471,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// Clears hover from the row the pointer has left. A selected row keeps its pressed look;
         /// only the hover index is reset.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MouseLeaveSub(Point mousePoint)
         {
             if (this.mouseEnterIndex == -1)
@@ -555,7 +519,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// Redraws every visible row using the current hover and selection state, then copies the
         /// bitmap to the screen.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RefreshSubItem()
         {
             int num = 0;
@@ -593,7 +556,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// Returns true when the pointer is over a visible row. A return of true with no redraw
         /// means the pointer is still on the row already hovered.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool MouseEnterSub(Point mousePoint)
         {
             int num = 0;
@@ -638,7 +600,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// Passing the held list itself works because DrawItem empties subtrings before reading
         /// _Item, so nothing is drawn and the indices reset.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearList()
         {
             this.subtrings.Clear();
@@ -650,7 +611,6 @@ using 刷服器;namespace 刷服器.MyControl
         /// out its own height. Hover and selection reset to -1. The scroll bar shows only when the
         /// total height exceeds the bitmap height.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DrawItem(List<Item_Parent> _Item)
         {
             this.DrawTitle(base.Graphics);

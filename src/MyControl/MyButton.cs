@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
-using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
 namespace 刷服器.MyControl
@@ -379,7 +378,6 @@ namespace 刷服器.MyControl
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int CorrectStep(int step)
         {
             // Forces even values, so step / 2 and the icon centring split cleanly. An odd input
@@ -392,13 +390,12 @@ namespace 刷服器.MyControl
 
 
         protected Size roundSize = new Size(30, 30);
+        #region 构造函数
         /// <summary>
         /// 只带有图标的按钮
         /// </summary>
         /// <param name="icon">图标</param>
         /// <param name="control">父控件实例</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        #region 构造函数
         public MyButton(Image icon, Control control)
         {
             
@@ -422,7 +419,6 @@ namespace 刷服器.MyControl
         /// <param name="icon"></param>
         /// <param name="size"></param>
         /// <param name="point"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public MyButton(Control control, Image icon, Size size, Point point)
         {
 
@@ -443,7 +439,6 @@ namespace 刷服器.MyControl
         #endregion
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Draw(Graphics graphics)
         {
             // The icon is centred in the resting button, then moved by Icon_OffSet.
@@ -465,7 +460,6 @@ namespace 刷服器.MyControl
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DrawStaticButton(Graphics graphics, Color color)
         {
 
@@ -487,7 +481,6 @@ namespace 刷服器.MyControl
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Draw(Graphics graphics, Color color)
         {
             #region 圆角矩形方法6
@@ -531,7 +524,6 @@ namespace 刷服器.MyControl
 
 
         #region 用于动画事件的公共方法
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseMove(Point mousePoint)
         {
 
@@ -568,7 +560,6 @@ namespace 刷服器.MyControl
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseDown(MouseEventArgs e)
         {
             if (Enter)
@@ -594,7 +585,6 @@ namespace 刷服器.MyControl
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void MouseUp(MouseEventArgs e)
         {
             if (Enter)
@@ -616,7 +606,6 @@ namespace 刷服器.MyControl
         }
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MouseEnter()
         {
 
@@ -641,7 +630,6 @@ namespace 刷服器.MyControl
 
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MouseLeave()
         {
             if (AnimatioAction)
