@@ -10,7 +10,7 @@ namespace 刷服器.MyControl
     /// Draws a title row and a scrollable bitmap of rows under it. The title row is drawn straight
     /// onto the host Graphics. The rows live in a fixed 640x470 bitmap that is copied to listPoint.
     /// Row positions (Point) are relative to that bitmap, and indices used for hover and selection
-    /// are positions in subtrings.
+    /// are positions in the row list, items.
     /// </summary>
     internal class List : Control_GDI
     {
@@ -20,7 +20,7 @@ namespace 刷服器.MyControl
 
         private int offSetY;
 
-        private List<Item_Parent> subtrings;
+        private List<Item_Parent> items;
 
         private Point listPoint;
 
@@ -169,7 +169,7 @@ namespace 刷服器.MyControl
         public List(Point point, Graphics graphics, string[] head, int[] headWidth)
         {
             this.offSetY = 0;
-            this.subtrings = new List<Item_Parent>();
+            this.items = new List<Item_Parent>();
             this.listPoint = new Point(0, 0);
             this.bmp = new Bitmap(640, 470);
             this.mouseEnterIndex = -1;
@@ -199,42 +199,41 @@ namespace 刷服器.MyControl
         /// </summary>
         public void DrawTitle(Graphics graphics)
         {
-            int num = 0;
-            int num2 = 0;
+            int left = 0;
             using Font font = new Font(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(94), (float)this.FontSize, FontStyle.Bold);
             // Lines are wrapped before measuring so that the height fits the wrapped titles.
             Control_GDI.AutoLine(graphics, this.headWidth, this.head, font);
-            int num3 = this.MaxHeight(graphics, this.head, font);
-            using (Bitmap bitmap = new Bitmap(base.Size.Width, num3))
+            int titleHeight = this.MaxHeight(graphics, this.head, font);
+            using (Bitmap bitmap = new Bitmap(base.Size.Width, titleHeight))
             {
-                using (Graphics graphics2 = Graphics.FromImage(bitmap))
+                using (Graphics titleGraphics = Graphics.FromImage(bitmap))
                 {
-                    graphics2.Clear(this.BackColor);
+                    titleGraphics.Clear(this.BackColor);
                     for (int i = 0; i < this.head.Length; i++)
                     {
                         int x = Control_GDI.Horizontal_Align(this.h_Align, font, this.head[i], graphics, this.headWidth[i]);
-                        int y = Control_GDI.Vertical_Align(this.v_Align, font, this.head[i], graphics, num3);
+                        int y = Control_GDI.Vertical_Align(this.v_Align, font, this.head[i], graphics, titleHeight);
                         using (Font titleFont = new Font(vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il.KX0HrYNeb(94), (float)this.FontSize, FontStyle.Bold))
                         using (SolidBrush brush = new SolidBrush(this.FontColor))
-                            Control_GDI.DrawString(graphics2, this.head[i], titleFont, brush, new Point(num2 + x, num + y));
-                        num2 += this.headWidth[i];
+                            Control_GDI.DrawString(titleGraphics, this.head[i], titleFont, brush, new Point(left + x, y));
+                        left += this.headWidth[i];
                     }
                     graphics.DrawImage(bitmap, base.Point.X, base.Point.Y);
                 }
             }
-            base.Size = new Size(base.Size.Width, num3);
-            this.listPoint.Y = base.Point.Y + num3 + this.offSetY;
+            base.Size = new Size(base.Size.Width, titleHeight);
+            this.listPoint.Y = base.Point.Y + titleHeight + this.offSetY;
             this.ScrollBar.ParentPoint = this.listPoint;
         }
 
         private int HeadWidth()
         {
-            int num = 0;
+            int width = 0;
             for (int i = 0; i < this.headWidth.Length; i++)
             {
-                num += this.headWidth[i];
+                width += this.headWidth[i];
             }
-            return num;
+            return width;
         }
 
         /// <summary>
@@ -242,16 +241,16 @@ namespace 刷服器.MyControl
         /// </summary>
         private int MaxHeight(Graphics graphics, string[] head, Font font)
         {
-            int num = 0;
+            int max = 0;
             for (int i = 0; i < head.Length; i++)
             {
-                int num2 = (int)Control_GDI.MeasureString(graphics, head[i], font).Height;
-                if (num2 > num)
+                int height = (int)Control_GDI.MeasureString(graphics, head[i], font).Height;
+                if (height > max)
                 {
-                    num = num2;
+                    max = height;
                 }
             }
-            return num;
+            return max;
         }
 
         /// <summary>
@@ -264,47 +263,47 @@ namespace 刷服器.MyControl
         /// </summary>
         public Graphics ListScroll(int offset)
         {
-            if (this.subtrings.Count == 0 || offset == 0)
+            if (this.items.Count == 0 || offset == 0)
             {
                 return null;
             }
             if (offset > 0)
             {
-                if (this.subtrings[0].Point.Y >= 0)
+                if (this.items[0].Point.Y >= 0)
                 {
                     return null;
                 }
-                if (this.subtrings[0].Point.Y + offset > 0)
+                if (this.items[0].Point.Y + offset > 0)
                 {
-                    offset = 0 - this.subtrings[0].Point.Y;
+                    offset = 0 - this.items[0].Point.Y;
                 }
             }
             else
             {
-                Item_Parent item_Parent = this.subtrings[this.subtrings.Count - 1];
-                if (item_Parent.Point.Y + item_Parent.Size.Height <= this.bmp.Height)
+                Item_Parent last = this.items[this.items.Count - 1];
+                if (last.Point.Y + last.Size.Height <= this.bmp.Height)
                 {
                     return null;
                 }
-                if (item_Parent.Point.Y + item_Parent.Size.Height + offset <= this.bmp.Height)
+                if (last.Point.Y + last.Size.Height + offset <= this.bmp.Height)
                 {
-                    offset = this.bmp.Height - (item_Parent.Point.Y + item_Parent.Size.Height);
+                    offset = this.bmp.Height - (last.Point.Y + last.Size.Height);
                 }
             }
             Graphics graphics = Graphics.FromImage(this.bmp);
             graphics.Clear(this.BackColor);
             // The rows move under a pointer that stays still, so the hovered row is found anew.
             this.mouseEnterIndex = -1;
-            // num counts every row, including off-screen ones, so it stays equal to the row's
-            // index in subtrings.
-            int num = 0;
-            foreach (Item_Parent current in this.subtrings)
+            // index counts every row, including off-screen ones, so it stays equal to the row's
+            // index in items.
+            int index = 0;
+            foreach (Item_Parent item in this.items)
             {
-                current.Point = new Point(current.Point.X, current.Point.Y + offset);
-                Point point = new Point(current.Point.X + this.listPoint.X, current.Point.Y + this.listPoint.Y);
-                if (current.Point.Y > this.bmp.Height || current.Point.Y + current.Size.Height <= 0)
+                item.Point = new Point(item.Point.X, item.Point.Y + offset);
+                Point point = new Point(item.Point.X + this.listPoint.X, item.Point.Y + this.listPoint.Y);
+                if (item.Point.Y > this.bmp.Height || item.Point.Y + item.Size.Height <= 0)
                 {
-                    num++;
+                    index++;
                 }
                 else
                 {
@@ -312,30 +311,30 @@ namespace 刷服器.MyControl
                     {
                         // Hover is tested in host coordinates, so the row's bitmap position is
                         // shifted by listPoint. The selected row can be the hovered one too.
-                        bool over = Control_GDI.OverLarp(this.MousePoint.X, this.MousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height);
+                        bool over = Control_GDI.OverLarp(this.MousePoint.X, this.MousePoint.Y, point.X, point.Y, item.Size.Width, item.Size.Height);
                         if (over)
                         {
-                            this.mouseEnterIndex = num;
+                            this.mouseEnterIndex = index;
                         }
                         // The selected row keeps its pressed look even while hovered.
-                        if (this.mouseDownIndex != -1 && this.mouseDownIndex == num)
+                        if (this.mouseDownIndex != -1 && this.mouseDownIndex == index)
                         {
-                            current.MouseDown(graphics);
-                            num++;
+                            item.MouseDown(graphics);
+                            index++;
                             continue;
                         }
                         if (over)
                         {
-                            current.MouseEnter(graphics);
-                            num++;
+                            item.MouseEnter(graphics);
+                            index++;
                             continue;
                         }
                     }
-                    num++;
-                    current.ReFresh(graphics);
+                    index++;
+                    item.ReFresh(graphics);
                 }
             }
-            this.ScrollBar.ListY = this.subtrings[0].Point.Y;
+            this.ScrollBar.ListY = this.items[0].Point.Y;
             return graphics;
         }
 
@@ -355,7 +354,7 @@ namespace 刷服器.MyControl
         public void Draw(Graphics graphics)
         {
             this.DrawTitle(graphics);
-            if (this.subtrings.Count != 0)
+            if (this.items.Count != 0)
             {
                 graphics.DrawImage(this.bmp, this.listPoint);
             }
@@ -365,13 +364,13 @@ namespace 刷服器.MyControl
         {
             this.MousePoint = mousePoint;
             this.ScrollBar.MouseMove(mousePoint);
-            if (!this.itemEvent || this.subtrings.Count <= 0)
+            if (!this.itemEvent || this.items.Count <= 0)
             {
                 return;
             }
             // The horizontal hit range is the first row's width, not the bitmap's width, so the
             // scroll bar area does not count as the rows.
-            int width = this.subtrings[0].Size.Width;
+            int width = this.items[0].Size.Width;
             if (Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, this.listPoint.X, this.listPoint.Y, width, this.bmp.Height))
             {
                 if (this.MouseEnterSub(mousePoint))
@@ -390,11 +389,11 @@ namespace 刷服器.MyControl
         {
             get
             {
-                return this.subtrings;
+                return this.items;
             }
             set
             {
-                this.subtrings = value;
+                this.items = value;
             }
         }
 
@@ -444,7 +443,7 @@ namespace 刷服器.MyControl
                     // over.
                     if (this.mouseDownIndex != -1 && this.mouseEnterIndex != this.mouseDownIndex)
                     {
-                        this.subtrings[this.mouseDownIndex].MouseLeave(graphics);
+                        this.items[this.mouseDownIndex].MouseLeave(graphics);
                     }
                     this.mouseDownIndex = this.mouseEnterIndex;
                     // The handler runs before the new row is drawn pressed and before the bitmap
@@ -455,7 +454,7 @@ namespace 刷服器.MyControl
                     }
                     if (this.mouseDownIndex != -1)
                     {
-                        this.subtrings[this.mouseEnterIndex].MouseDown(graphics);
+                        this.items[this.mouseEnterIndex].MouseDown(graphics);
                     }
                 }
                 base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);
@@ -477,21 +476,21 @@ namespace 刷服器.MyControl
             {
                 return;
             }
-            int num = 0;
-            foreach (Item_Parent current in this.subtrings)
+            int index = 0;
+            foreach (Item_Parent item in this.items)
             {
-                if (current.Point.Y > this.bmp.Height || current.Point.Y + current.Size.Height <= 0)
+                if (item.Point.Y > this.bmp.Height || item.Point.Y + item.Size.Height <= 0)
                 {
-                    num++;
+                    index++;
                 }
                 else
                 {
-                    Point point = new Point(current.Point.X + this.listPoint.X, current.Point.Y + this.listPoint.Y);
-                    if (!Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height))
+                    Point point = new Point(item.Point.X + this.listPoint.X, item.Point.Y + this.listPoint.Y);
+                    if (!Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, point.X, point.Y, item.Size.Width, item.Size.Height))
                     {
-                        if (num != this.mouseEnterIndex)
+                        if (index != this.mouseEnterIndex)
                         {
-                            num++;
+                            index++;
                         }
                         else
                         {
@@ -499,7 +498,7 @@ namespace 刷服器.MyControl
                             {
                                 if (this.mouseEnterIndex != this.mouseDownIndex)
                                 {
-                                    this.subtrings[this.mouseEnterIndex].MouseLeave(graphics);
+                                    this.items[this.mouseEnterIndex].MouseLeave(graphics);
                                 }
                             }
                             base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);
@@ -509,7 +508,7 @@ namespace 刷服器.MyControl
                     }
                     else
                     {
-                        num++;
+                        index++;
                     }
                 }
             }
@@ -521,31 +520,31 @@ namespace 刷服器.MyControl
         /// </summary>
         public void RefreshSubItem()
         {
-            int num = 0;
+            int index = 0;
             using (Graphics graphics = Graphics.FromImage(this.bmp))
             {
                 graphics.Clear(this.BackColor);
-                foreach (Item_Parent current in this.subtrings)
+                foreach (Item_Parent item in this.items)
                 {
-                    if (current.Point.Y > this.bmp.Height || current.Point.Y + current.Size.Height <= 0)
+                    if (item.Point.Y > this.bmp.Height || item.Point.Y + item.Size.Height <= 0)
                     {
-                        num++;
+                        index++;
                     }
                     else
                     {
-                        if (this.mouseDownIndex == num)
+                        if (this.mouseDownIndex == index)
                         {
-                            this.subtrings[this.mouseDownIndex].MouseDown(graphics);
+                            this.items[this.mouseDownIndex].MouseDown(graphics);
                         }
-                        else if (this.mouseEnterIndex == num)
+                        else if (this.mouseEnterIndex == index)
                         {
-                            this.subtrings[this.mouseEnterIndex].MouseEnter(graphics);
+                            this.items[this.mouseEnterIndex].MouseEnter(graphics);
                         }
                         else
                         {
-                            current.ReFresh(graphics);
+                            item.ReFresh(graphics);
                         }
-                        num++;
+                        index++;
                     }
                 }
             }
@@ -558,19 +557,19 @@ namespace 刷服器.MyControl
         /// </summary>
         private bool MouseEnterSub(Point mousePoint)
         {
-            int num = 0;
-            foreach (Item_Parent current in this.subtrings)
+            int index = 0;
+            foreach (Item_Parent item in this.items)
             {
-                if (current.Point.Y > this.bmp.Height || current.Point.Y + current.Size.Height <= 0)
+                if (item.Point.Y > this.bmp.Height || item.Point.Y + item.Size.Height <= 0)
                 {
-                    num++;
+                    index++;
                 }
                 else
                 {
-                    Point point = new Point(current.Point.X + this.listPoint.X, current.Point.Y + this.listPoint.Y);
-                    if (Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, point.X, point.Y, current.Size.Width, current.Size.Height))
+                    Point point = new Point(item.Point.X + this.listPoint.X, item.Point.Y + this.listPoint.Y);
+                    if (Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, point.X, point.Y, item.Size.Width, item.Size.Height))
                     {
-                        if (num == this.mouseEnterIndex)
+                        if (index == this.mouseEnterIndex)
                         {
                             return true;
                         }
@@ -578,32 +577,32 @@ namespace 刷服器.MyControl
                         {
                             if (this.mouseEnterIndex != -1 && this.mouseEnterIndex != this.mouseDownIndex)
                             {
-                                this.subtrings[this.mouseEnterIndex].MouseLeave(graphics);
+                                this.items[this.mouseEnterIndex].MouseLeave(graphics);
                             }
                             // The selected row is not redrawn as hovered, so it stays pressed.
-                            if (num != this.mouseDownIndex)
+                            if (index != this.mouseDownIndex)
                             {
-                                current.MouseEnter(graphics);
+                                item.MouseEnter(graphics);
                             }
                         }
                         base.Graphics.DrawImage(this.bmp, this.listPoint.X, this.listPoint.Y);
-                        this.mouseEnterIndex = num;
+                        this.mouseEnterIndex = index;
                         return true;
                     }
-                    num++;
+                    index++;
                 }
             }
             return false;
         }
 
         /// <summary>
-        /// Passing the held list itself works because DrawItem empties subtrings before reading
+        /// Passing the held list itself works because DrawItem empties items before reading
         /// _Item, so nothing is drawn and the indices reset.
         /// </summary>
         public void ClearList()
         {
-            this.subtrings.Clear();
-            this.DrawItem(this.subtrings);
+            this.items.Clear();
+            this.DrawItem(this.items);
         }
 
         /// <summary>
@@ -619,30 +618,30 @@ namespace 刷服器.MyControl
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
                     graphics.Clear(this.BackColor);
-                    this.subtrings.Clear();
-                    int num = 0;
+                    this.items.Clear();
+                    int totalHeight = 0;
                     this.DownIndex = (this.EnterIndex = -1);
                     for (int i = 0; i < _Item.Count; i++)
                     {
-                        int num2 = 0;
-                        if (this.subtrings.Count != 0)
+                        int y = 0;
+                        if (this.items.Count != 0)
                         {
-                            Item_Parent item_Parent = this.subtrings[this.subtrings.Count - 1];
-                            num2 = item_Parent.Point.Y + item_Parent.Size.Height;
+                            Item_Parent last = this.items[this.items.Count - 1];
+                            y = last.Point.Y + last.Size.Height;
                         }
-                        _Item[i].Point = new Point(0, num2);
+                        _Item[i].Point = new Point(0, y);
                         // Height 0 here; the row's DrawItem sets the real height.
                         _Item[i].Size = new Size(base.Size.Width, 0);
                         _Item[i].DrawItem(graphics, this.headWidth);
-                        num += _Item[i].Size.Height;
-                        this.subtrings.Add(_Item[i]);
+                        totalHeight += _Item[i].Size.Height;
+                        this.items.Add(_Item[i]);
                     }
-                    this.ScrollBar.ListHeight = num;
+                    this.ScrollBar.ListHeight = totalHeight;
                     if (_Item.Count > 0)
                     {
                         this.scrollBar.ListY = 0;
                     }
-                    if (num > this.bmp.Height)
+                    if (totalHeight > this.bmp.Height)
                     {
                         this.ScrollBar.Visible = true;
                     }
