@@ -112,7 +112,7 @@ namespace 刷服器.MyControl
 		/// </summary>
 		public static bool RoundOverLarp(int r, int x1, int y1, int x2, int y2)
 		{
-			return Math.Pow((double)(x1 - x2), 2.0) + Math.Pow((double)(y1 - y2), 2.0) <= Math.Pow((double)r, 2.0);
+			return Math.Pow(x1 - x2, 2.0) + Math.Pow(y1 - y2, 2.0) <= Math.Pow(r, 2.0);
 		}
 
 		public static void DrawImage(Graphics g, Image image, Point point, Size size)
@@ -236,40 +236,40 @@ namespace 刷服器.MyControl
 		{
 			for (int i = 0; i < contents.Length; i++)
 			{
-				int num = (int)graphics.MeasureString(contents[i], font).Width;
-				if (num > width[i])
+				int contentWidth = (int)graphics.MeasureString(contents[i], font).Width;
+				if (contentWidth > width[i])
 				{
-					string str = string.Empty;
-					string str2 = string.Empty;
-					List<string> list = new List<string>();
+					string line = string.Empty;
+					string fitted = string.Empty;
+					List<string> lines = new List<string>();
 					for (int j = 0; j < contents[i].Length; j++)
 					{
-						// str is the current line plus the new character; str2 is the same line
-						// without it.
-						str += contents[i][j].ToString();
-						int num2 = (int)graphics.MeasureString(str, font).Width;
-						if (num2 > width[i])
+						// line is the line being built, with the new character; fitted is the same
+						// line without it.
+						line += contents[i][j].ToString();
+						int lineWidth = (int)graphics.MeasureString(line, font).Width;
+						if (lineWidth > width[i])
 						{
 							// When a character overflows the line, it is dropped from the line and
 							// j-- makes the loop read it again at the start of the next line. A
 							// lone character wider than the limit still gets a line of its own, so
 							// the loop always moves forward.
-							if (str.Length > 1)
+							if (line.Length > 1)
 							{
 								j--;
-								str = str2;
+								line = fitted;
 							}
-							list.Add(str);
-							str = "";
-							str2 = "";
+							lines.Add(line);
+							line = "";
+							fitted = "";
 						}
 						else
 						{
-							str2 += contents[i][j].ToString();
+							fitted += contents[i][j].ToString();
 						}
 					}
-					list.Add(str);
-					contents[i] = string.Join("\n", list);
+					lines.Add(line);
+					contents[i] = string.Join("\n", lines);
 				}
 			}
 			return contents;
