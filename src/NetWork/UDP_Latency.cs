@@ -1,6 +1,4 @@
-using System;
 using System.Diagnostics;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading.Tasks;
 
@@ -24,7 +22,7 @@ namespace 刷服器.NetWork
 		{
 			// The socket is closed when the probe ends, answered or not.
 			using UdpClient udpClient = new UdpClient();
-			byte[] array = new byte[]
+			byte[] query = new byte[]
 	{
 		byte.MaxValue,
 		byte.MaxValue,
@@ -53,23 +51,18 @@ namespace 刷服器.NetWork
 		0
 	};
 			Stopwatch stopwatch = new Stopwatch();
-			udpClient.Send(array, array.Length, this.IP, this.Port);
+			udpClient.Send(query, query.Length, this.IP, this.Port);
 			// The timer starts after Send returns, so the time spent in the send call is not
 			// counted.
 			stopwatch.Start();
-			IPEndPoint remoteEP = new IPEndPoint(IPAddress.Any, this.ReceivePort);
-			Task<UdpReceiveResult> task = udpClient.ReceiveAsync();
-			Task task2 = Task.Delay(1000);
-			if (await Task.WhenAny(new Task[]
+			Task<UdpReceiveResult> reply = udpClient.ReceiveAsync();
+			if (await Task.WhenAny(reply, Task.Delay(1000)) == reply)
 			{
-				task,
-				task2
-			}) == task)
-			{
-				byte[] buffer = task.Result.Buffer;
+				// On Windows a refused query (port unreachable) faults the receive, and reading
+				// its result throws before a latency is set.
+				byte[] buffer = reply.Result.Buffer;
 				stopwatch.Stop();
-				TimeSpan elapsed = stopwatch.Elapsed;
-				this.Latency = (int)elapsed.TotalMilliseconds;
+				this.Latency = (int)stopwatch.Elapsed.TotalMilliseconds;
 			}
 			else
 			{
