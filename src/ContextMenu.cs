@@ -62,7 +62,7 @@ namespace 刷服器
             {
                 int enabled = 0;
                 DwmIsCompositionEnabled(ref enabled);
-                return (enabled == 1) ? true : false;
+                return enabled == 1;
             }
             return false;
         }
@@ -114,7 +114,7 @@ namespace 刷服器
         }
         public delegate void MouseEvent(object obj);
         public event MouseEvent mouseDown;
-        #region;
+        #region 属性和构造函数
 
         string[] _content;
 
@@ -124,7 +124,7 @@ namespace 刷服器
             _content = menuContent;
             LoadData();
         }
-        #endregion //属性和构造函数
+        #endregion
 
         #region 画菜单相关
         List<List_Item1> _Items = new List<List_Item1>();//存放菜单项
@@ -152,19 +152,19 @@ namespace 刷服器
             // look.
             _enterIndex = -1;
             //重绘图元
-            List<List_Item1> df = new List<List_Item1>();
+            List<List_Item1> placed = new List<List_Item1>();
 
             int currentheight = 0;
             for (int i = 0; i < _Items.Count; i++)
             {
                 //设置坐标
                 int y = 0;
-                if (df.Count != 0)
+                if (placed.Count != 0)
                 {
-                    List_Item1 temp1 = df[df.Count - 1];
+                    List_Item1 previous = placed[placed.Count - 1];
                     // Each item is placed directly below the previous one; its height is known
                     // only after its own DrawItem call, so the order of these lines matters.
-                    y = temp1.Point.Y + temp1.Size.Height;
+                    y = previous.Point.Y + previous.Size.Height;
                 }
                 _Items[i].Point = new Point(0, y);
                 // Height is passed as 0 and filled in by the item's DrawItem; the window height is
@@ -172,13 +172,13 @@ namespace 刷服器
                 _Items[i].Size = new Size(this.Size.Width, 0);
                 _Items[i].DrawItem(graphics, new int[] { this.Width });
                 currentheight += _Items[i].Size.Height;
-                df.Add(_Items[i]);
+                placed.Add(_Items[i]);
             }
             this.Height = currentheight;
             // One pixel shorter than the form, leaving a strip where the form's own MouseDown
             // handler receives clicks and starts a drag.
             MainPanel.Height = this.Height - 1;
-            _Items = df;
+            _Items = placed;
         }
         #endregion
 
@@ -234,8 +234,7 @@ namespace 刷服器
             int index = 0;
             foreach (var item in _Items)//判断鼠标是否经过
             {
-                Point temp = new Point(item.Point.X, item.Point.Y);
-                if (Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, temp.X, temp.Y, item.Size.Width, item.Size.Height))
+                if (Control_GDI.OverLarp(mousePoint.X, mousePoint.Y, item.Point.X, item.Point.Y, item.Size.Width, item.Size.Height))
                 {
                     // Returning early when the hovered entry is unchanged avoids redrawing on
                     // every mouse move inside the same entry.
