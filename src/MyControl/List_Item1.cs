@@ -63,7 +63,7 @@ namespace 刷服器.MyControl
                     int top = Control_GDI.Vertical_Align(v_Align, font, Item[i], graphics, maxHeight);
                     int index = -1;
                     if (itemIndex != null)
-                        index = (itemIndex.IndexOf(i));
+                        index = itemIndex.IndexOf(i);
                     if (index != -1)
                     {
                         SizeF size = Control_GDI.MeasureString(graphics, Item[i], font);
@@ -150,10 +150,10 @@ namespace 刷服器.MyControl
             for (int i = 0; i < Item.Length;i++)
             {
                 // Each cell is measured in the regular font, though badge cells are drawn in bold.
-                int temp= (int)Control_GDI.MeasureString(graphics, Item[i], new Font("微软雅黑", FontSize)).Height;
-                if (temp>max)
+                int height= (int)Control_GDI.MeasureString(graphics, Item[i], new Font("微软雅黑", FontSize)).Height;
+                if (height>max)
                 {
-                    max = temp;
+                    max = height;
                 }
             }
             return max;
@@ -185,7 +185,7 @@ namespace 刷服器.MyControl
                     int top = Control_GDI.Vertical_Align(v_Align, font, Item[i], graphics, maxHeight);
                     int index = -1;
                     if (itemIndex != null)
-                        index = (itemIndex.IndexOf(i));
+                        index = itemIndex.IndexOf(i);
                     if (index != -1)
                     {
                         SizeF size = Control_GDI.MeasureString(graphics, Item[i], bold);

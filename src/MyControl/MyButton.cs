@@ -331,8 +331,8 @@ namespace 刷服器.MyControl
                 #region 结束动画处理
                 // The last step can overshoot buttonWidth, so the remaining gap is split instead.
                 // With width 78 and buttonWidth 80, X moves left by 1 and width snaps to 80.
-                int origin = (buttonWidth - roundSize.Width) / 2;
-                location.X -= origin;
+                int halfGap = (buttonWidth - roundSize.Width) / 2;
+                location.X -= halfGap;
                 roundSize.Width = buttonWidth;
                 _change = false;
                 #endregion

@@ -214,7 +214,7 @@ namespace 刷服器.MyControl
                     // Pixels of list scrolled per pixel of thumb travel. Example: a 700 px list, a
                     // 300 px view and a 40 px thumb give 400 / 260 ≈ 1.54, so ListY = -154 puts
                     // the thumb at 100.
-                    double f = ((double)(itemH - bmp.Height)) / (double)(bmp.Height - Parent.ScrollBar.Size.Height);
+                    double f = (double)(itemH - bmp.Height) / (bmp.Height - Parent.ScrollBar.Size.Height);
 
                     f = Parent.ScrollBar.ListY / f;
 

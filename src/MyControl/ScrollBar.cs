@@ -103,7 +103,7 @@ namespace 刷服器.MyControl
             {
                 // Same ratio as the list animation uses: list pixels per thumb pixel. The thumb Y
                 // is -ListY divided by it.
-                double f = ((double)(ListHeight - bmp.Height)) / (double)(bmp.Height - Size.Height);
+                double f = (double)(ListHeight - bmp.Height) / (bmp.Height - Size.Height);
 
                 f = ListY / f;
 
@@ -123,7 +123,7 @@ namespace 刷服器.MyControl
 
         void CalibratePoint() {
 
-            double f = ((double)(ListHeight - bmp.Height)) / (double)(bmp.Height - Size.Height);
+            double f = (double)(ListHeight - bmp.Height) / (bmp.Height - Size.Height);
 
             f = ListY / f;
 
@@ -265,27 +265,27 @@ namespace 刷服器.MyControl
 
 
 
-            double f = ((double)(ListHeight - bmp.Height)) / (double)(bmp.Height - Size.Height);
+            double f = (double)(ListHeight - bmp.Height) / (bmp.Height - Size.Height);
 
             // The new thumb Y is turned into a list offset. Adding ListY gives how far the
             // list lags the thumb, and that amount is scrolled.
             f *= y;
 
             // Rounded, so that the bottom of the track gives the list's very end.
-            int ff = (int)Math.Round(f+ListY);
+            int offset = (int)Math.Round(f+ListY);
 
          // Returns early when the thumb has not moved and the list already matches it.
-         if (y == Point.Y && ff == 0) return;   
+         if (y == Point.Y && offset == 0) return;   
 
          Point = new Point(Point.X, y);
 
-            var gg = parentList.ListScroll(-ff);
-            if (gg == null) return;
+            var g = parentList.ListScroll(-offset);
+            if (g == null) return;
 
             
 
 
-            Scroll(gg);
+            Scroll(g);
 
 
 
