@@ -60,7 +60,7 @@ namespace 刷服器.Page
             this.parent = parent;
             graphics = parent.CreateGraphics();
 
-            #region--------soverList------
+            #region--------serverList------
             int[] listOffSet = new int[] { 250, 200, 80, 60 };
             list = new List(new Point(110, 120), parent.CreateGraphics(), new string[] { "服务器", "模式", "玩家", "延迟" }, listOffSet);
             list.TitleOffSet = 10;
@@ -227,17 +227,17 @@ namespace 刷服器.Page
                 // The player selection is dropped with the players it indexed, as the player list
                 // is replaced by this server's players below.
                 _playerIndex = -1;
-                List<Item_Parent> serverData_Item = new List<Item_Parent>();
-                string[] items1 = new string[] { row[0], "模式：" + row[1], "地址：" + row[3], "玩家：" + row[2], "服務端：" + gameInfo.mode, "難度：" + gameInfo.difficulty, "存活：" + gameInfo.tick + "天数" };
-                for (int i = 0; i < items1.Length; i++)
+                List<Item_Parent> items = new List<Item_Parent>();
+                string[] details = new string[] { row[0], "模式：" + row[1], "地址：" + row[3], "玩家：" + row[2], "服務端：" + gameInfo.mode, "難度：" + gameInfo.difficulty, "存活：" + gameInfo.tick + "天数" };
+                for (int i = 0; i < details.Length; i++)
                 {
-                    List_Item1 item = new List_Item1(new string[] { items1[i] });
+                    List_Item1 item = new List_Item1(new string[] { details[i] });
                     item.OffSetY(8, 8);
                     item.Horizontal = Control_GDI.HorizontalAlign.left;
-                    serverData_Item.Add(item);
+                    items.Add(item);
                 }
-                serverData.DrawItem(serverData_Item);
-                serverData_Item.Clear();
+                serverData.DrawItem(items);
+                items.Clear();
 
                 for (int i = 0; i < gameInfo.players.Count; i++)
                 {
@@ -245,10 +245,10 @@ namespace 刷服器.Page
                         gameInfo.players[i].adr, gameInfo.players[i].ping,gameInfo.players[i].steam64},playerList);
                     item.OffSetY(8, 8);
                     list.DownColor = Color.White;
-                    serverData_Item.Add(item);
+                    items.Add(item);
                 }
-                playerList.DrawItem(serverData_Item);
-                animation.List_Item = serverData_Item;
+                playerList.DrawItem(items);
+                animation.List_Item = items;
             }
         }
         void _playerMenu_mouseDown(object obj)
@@ -408,20 +408,20 @@ namespace 刷服器.Page
                     if (_serverList != null)
                     {
                         Random rand = new Random();
-                        int Port = rand.Next(49152, 60535);
+                        int receivePort = rand.Next(49152, 60535);
                         // The last row of the server list is a totals row, not a server: only the
                         // first Count - 1 rows get a latency probe and a list item, and the last row
                         // supplies the player / capacity figures. An empty result makes the array
                         // length -1 and throws here; the catch below reports it as a failed fetch.
                         UDP_Latency[] packs = new UDP_Latency[_serverList.Count - 1];
 
-                        List<List<string>> lists = new List<List<string>>();
+                        List<List<string>> rows = new List<List<string>>();
                         for (int a = 0; a < _serverList.Count - 1; a++)
                         {
-                            lists.Add(new List<string>());
-                            lists[a].Add(_serverList[a][0]);
-                            lists[a].Add(_serverList[a][1]);
-                            lists[a].Add(_serverList[a][2]);
+                            rows.Add(new List<string>());
+                            rows[a].Add(_serverList[a][0]);
+                            rows[a].Add(_serverList[a][1]);
+                            rows[a].Add(_serverList[a][2]);
                             // Address is expected as "ip:port"; a value without a colon or with a
                             // non-numeric port throws and ends the refresh like a failed fetch.
                             string ip = _serverList[a][3].Split(':')[0];
@@ -432,7 +432,7 @@ namespace 刷服器.Page
                             // Each probe listens on its own local port, counting up from a random
                             // start; with many servers the count can pass the random range, so the
                             // start is kept below 60535.
-                            packs[a].ReceivePort = Port++;
+                            packs[a].ReceivePort = receivePort++;
                             // 999 stays as the shown latency for any server whose reply does not
                             // arrive before the wait ends.
                             packs[a].Latency = 999;
@@ -446,10 +446,10 @@ namespace 刷服器.Page
                         ClearData();
                         for (int a = 0; a < packs.Length; a++)
                         {
-                            string[] list1 = new string[] { lists[a][0], lists[a][1], lists[a][2], packs[a].Latency.ToString() };
-                            List_Item1 item = new List_Item1(list1);
+                            string[] cells = new string[] { rows[a][0], rows[a][1], rows[a][2], packs[a].Latency.ToString() };
+                            List_Item1 item = new List_Item1(cells);
                             item.FontSize = 11;
-                            item.SetRectangle(new List<int>() { 2, 3 }, new Brush[] { new SolidBrush(GetNumsColor(lists[a][2])), new SolidBrush(GetLatencyColor(packs[a].Latency)) }, new Color[] { Color.White, Color.White });
+                            item.SetRectangle(new List<int>() { 2, 3 }, new Brush[] { new SolidBrush(GetNumsColor(rows[a][2])), new SolidBrush(GetLatencyColor(packs[a].Latency)) }, new Color[] { Color.White, Color.White });
                             _serverItem.Add(item);
                         }
                         list.DrawItem(_serverItem);
@@ -529,21 +529,21 @@ namespace 刷服器.Page
         {
             // Expects "current/max", e.g. "5/8" gives 3 free slots: 4 or more free is one colour,
             // 1 to 3 another, full or over capacity the third. Other formats throw.
-            var _playerNums = nums.Split('/').Select(int.Parse).ToArray();
-            int _nums = _playerNums[1] - _playerNums[0];
-            if (_nums >= 4)
+            var counts = nums.Split('/').Select(int.Parse).ToArray();
+            int free = counts[1] - counts[0];
+            if (free >= 4)
                 return Color.FromArgb(200, 85, 211, 199);
-            else if (_nums <= 3 && _nums > 0)
+            else if (free <= 3 && free > 0)
                 return Color.FromArgb(255, 172, 133);
             else return Color.FromArgb(200, 255, 128, 128);
         }
-        public Color GetLatencyColor(int _latency)
+        public Color GetLatencyColor(int latency)
         {
             // Thresholds in ms: under 50, 50 to 99, and 100 or more, which includes the 999 of an
             // unanswered probe.
-            if (_latency >= 100)
+            if (latency >= 100)
                 return Color.FromArgb(200, 255, 128, 128);
-            else if (_latency >= 50)
+            else if (latency >= 50)
                 return Color.FromArgb(255, 172, 133);
             else return Color.FromArgb(200, 85, 211, 199);
         }
