@@ -27,8 +27,8 @@ namespace 刷服器.NetWork
 			List<List<string>> serverList = new List<List<string>>();
             using (var reader = new System.IO.StreamReader(response.GetResponseStream()))
             {
-                var html = await reader.ReadToEndAsync();
-				JArray jarr = (JArray)JsonConvert.DeserializeObject(html);
+                var json = await reader.ReadToEndAsync();
+				JArray jarr = (JArray)JsonConvert.DeserializeObject(json);
                 // The last array element is a summary object, not a server, so the loop stops one
                 // short; an empty array makes jarr.Last null and fails below.
                 for (int i=0;i< jarr.Count - 1;i++)
@@ -59,14 +59,14 @@ namespace 刷服器.NetWork
 
 		public async Task<string[]> GetImgUrl(string url)
 		{
-			using (HttpClient hp = new HttpClient())
+			using (HttpClient client = new HttpClient())
 			{
-				string html = await hp.GetStringAsync(url);
-				JObject jb=JObject.Parse(html);
+				string json = await client.GetStringAsync(url);
+				JObject reply=JObject.Parse(json);
 
 				// Only the first page of the query result is read; a missing key throws when
 				// indexed.
-				JToken jToken = jb["query"]["pages"][0];
+				JToken jToken = reply["query"]["pages"][0];
 				string g_image_url = (string)jToken["g_image_url"];
 				string map = (string)jToken["map"];
 				string mode = (string)jToken["mode"];
@@ -78,16 +78,16 @@ namespace 刷服器.NetWork
 
 		public async Task<GameInfo> PostRequest(string url,string ipport)
         {
-			using (HttpClient hp = new HttpClient())
+			using (HttpClient client = new HttpClient())
 			{
-				hp.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; SLCC2; .NET CLR 2.0.50727; .NET CLR 3.5.30729; .NET CLR 3.0.30729; .NET4.0C; .NET4.0E; rv:11.0) like Gecko");
-				MultipartFormDataContent fc = new MultipartFormDataContent();
+				client.DefaultRequestHeaders.UserAgent.ParseAdd("Mozilla/5.0 (Windows NT 6.1; WOW64; Trident/7.0; SLCC2; .NET CLR 2.0.50727; .NET CLR 3.5.30729; .NET CLR 3.0.30729; .NET4.0C; .NET4.0E; rv:11.0) like Gecko");
+				MultipartFormDataContent form = new MultipartFormDataContent();
 
 				// The form sends a fixed steam64 value alongside the address.
-				fc.Add(new StringContent("5532312342134236"), "steam64");
-				fc.Add(new StringContent(ipport), "addr");
+				form.Add(new StringContent("5532312342134236"), "steam64");
+				form.Add(new StringContent(ipport), "addr");
 
-				var postResponseMessage=await hp.PostAsync(url, fc);
+				var postResponseMessage=await client.PostAsync(url, form);
 
 				
 
@@ -95,13 +95,9 @@ namespace 刷服器.NetWork
 				// players.
 				if (postResponseMessage.IsSuccessStatusCode)
 				{
-					string cs=await postResponseMessage.Content.ReadAsStringAsync();
-					GameInfo game=JsonConvert.DeserializeObject<GameInfo>(cs);
-
-					return game;
+					string json=await postResponseMessage.Content.ReadAsStringAsync();
+					return JsonConvert.DeserializeObject<GameInfo>(json);
 				}
-				fc= null;
-				postResponseMessage= null;
 			}
 			return null;
 		}
