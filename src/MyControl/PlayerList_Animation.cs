@@ -98,10 +98,9 @@ namespace 刷服器.MyControl
 
             bool isDown = true;
 
-            // In recover mode the step is cut so the list lands exactly on an edge. Example: the
-            // last item's bottom is at 305 on a 300 px bitmap with itemStep 2, so the step becomes
-            // 5 - 2 = 3... no, the overshoot 5 is more than 2, so the step stays 2 until the
-            // overshoot is 2 or less.
+            // In recover mode the step is cut so the list lands exactly on an edge. Example: on a
+            // 300 px bitmap with itemStep 2, the step stays 2 while the last item's bottom is past
+            // 302, and a bottom at 301 gives a step of 1.
             if (recover)
             {   
                 if (last.Point.Y + last.Size.Height > bmp.Height)
