@@ -187,9 +187,11 @@ namespace 刷服器
         {
             set
             {
-                // Hidden before repositioning; the clamp uses the current Width and Height, so the
-                // window must already have its final size (DrawItem sets Height during Paint).
+                // Hidden before repositioning, then laid out: the pointer sits on the new corner and
+                // may move there before the first Paint, and the clamp needs the final Height.
                 this.Visible = false;
+                using (Graphics g = MainPanel.CreateGraphics())
+                    DrawItem(g);
                 Rectangle screenArea = Screen.GetWorkingArea(this);
                 // Right and bottom are clamped before left and top, so a window larger than the
                 // working area ends up aligned to the left and top edges. Example: area 0..1920,

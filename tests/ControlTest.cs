@@ -80,6 +80,8 @@ namespace 刷服器.Tests
                 Assert.Equal(area.Location, menu.Location);
 
                 menu.Show();
+                // The pointer rests on the menu's corner, and may move there before the first paint.
+                Ui.Call(menu, "MainPanel_MouseMove", null, new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0));
                 Ui.Call(menu, "ContextMenu_Paint", null, null);
                 var items = Ui.Get<List<List_Item1>>(menu, "_Items");
                 MouseEventArgs At(int index) => new MouseEventArgs(MouseButtons.Left, 1, 20, items[index].Point.Y + 5, 0);
